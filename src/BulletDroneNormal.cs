@@ -1,0 +1,9 @@
+using RenneVik;
+using UnityEngine;
+
+/// <summary>
+/// Plain drone bullet with base flight behaviour.
+/// </summary>
+public class BulletDroneNormal : Bullet
+{
+}

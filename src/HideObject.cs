@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class HideObject : MonoBehaviour
+{
+  private void Deactive()
+  {
+    gameObject.SetActive(false);
+  }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class TabContents : MonoBehaviour {
+
+	public GameObject loading;
+	public UIListManager content;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public class UpgradeAchievement
+{
+    public string name;
+    public AchievementCategory[] category;
+}
