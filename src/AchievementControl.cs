@@ -182,6 +182,11 @@ public class AchievementControl : MonoBehaviour
         }
     }
 
+    public void ReportValueAchievement(AchievementCategory achievementCategory)
+    {
+        ReportValueAchievement(achievementCategory, 1, true);
+    }
+
     /// <summary>
     /// Overwrites the raw value with no tier check, isReward update or clamp. It saves only when
     /// the category is found.

@@ -196,7 +196,7 @@ public class AssetBundleManager : SingletonTemplate<AssetBundleManager>
             if(string.IsNullOrEmpty(content))
             {
                 Debug.LogWarning("Cannot get json from server, now load from resource");
-                TextAsset textAsset = (TextAsset)Resources.Load("AssetbundleConfig.json");
+                TextAsset textAsset = (TextAsset)Resources.Load("AssetbundleConfig");
                 content = textAsset.text;
             }
 
@@ -567,4 +567,11 @@ public class AssetBundleManager : SingletonTemplate<AssetBundleManager>
         }
         return null;
     }
+}
+
+public enum AssetTypeLoad
+{
+    MySound,
+    MySprites,
+    MyTexture,
 }

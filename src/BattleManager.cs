@@ -68,7 +68,7 @@ public class BattleManager : MonoBehaviour
     /// The value always changes in memory; it is persisted through Profile only when isSave is
     /// true, so slider drags can skip saving.
     /// </summary>
-    public void SetValueSound(float value, bool isSave)
+    public void SetValueSound(float value, bool isSave = true)
     {
         m_ValueSound = value;
         if (isSave)
@@ -82,7 +82,7 @@ public class BattleManager : MonoBehaviour
         return m_ValueMusic;
     }
 
-    public void SetValueMusic(float value, bool isSave)
+    public void SetValueMusic(float value, bool isSave = true)
     {
         m_ValueMusic = value;
         if (isSave)

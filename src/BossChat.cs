@@ -11,3 +11,9 @@ public class BossChat
     public string[] scripts;
     public ChatTurn[] sequence; // for each scripts
 }
+
+public enum ChatTurn
+{
+    Player,
+    Boss,
+}

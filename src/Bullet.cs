@@ -1,5 +1,4 @@
 using UnityEngine;
-using RenneVik;
 
 /// <summary>
 /// Base projectile that flies along its local up axis and deactivates itself, for pool reuse, once

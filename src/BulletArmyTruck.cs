@@ -1,5 +1,4 @@
 using UnityEngine;
-using RenneVik;
 
 /// <summary>
 /// Bullet that hangs in place for delayTime before flying.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using RenneVik;
 
 /// <summary>
 /// Drone laser that holds a collider, a particle effect and a firing sound.

@@ -1,4 +1,3 @@
-using RenneVik;
 using UnityEngine;
 
 /// <summary>

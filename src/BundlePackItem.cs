@@ -3,7 +3,23 @@ using UnityEngine;
 using UnityEngine.UI;
 public enum TypeBundlePack
 {
-    Gift_Soda_Gem = 0,
+    Coin = 0,
+    Gem,
+    Exp,
+    Card,
+    Lotto,
+    LuckyWheel,
+    BooterShield,
+    BooterSuperWeapon,
+    BooterMultiphyPoint,
+    BooterRecoverFullHP,
+    BooterX2Stats,
+    BooterX2Drones,
+    GiftBooster,
+    GiftDrone,
+    GiftPaintCar,
+    GiftNewCar,
+    Gift_Soda_Gem,
     Gift_Soda_Coin,
     Gift_Snow_Gem,
     Gift_Snow_Coin,
@@ -32,6 +48,18 @@ public enum TypeIAP
     FreeBundle,
     Bundle13a,
     Bundle13b,
+    SpecialPack01,
+    SpecialPack02,
+    SpecialPack03,
+    SpecialPack04,
+    SpecialPack05,
+    SpecialPack06,
+    SpecialPack07,
+    SpecialPack08,
+    SpecialPack09,
+    SpecialPack010,
+    SpecialPack011,
+    SpecialPack012,
 }
 
 

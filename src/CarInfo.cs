@@ -3,17 +3,6 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Visual effect entry tied to a car colour.
-/// </summary>
-[Serializable]
-public class CarEffect
-{
-	public GameObject effect;
-
-	public CarColorEnum color;
-}
-
-/// <summary>
 /// Serialized list of unlocked effect ids.
 /// </summary>
 [Serializable]

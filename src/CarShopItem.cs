@@ -67,7 +67,7 @@ public class CarShopItem : MonoBehaviour {
 		return this;
 	}
 
-	public void SetTimeValue(int minute, float second) {
+	public void SetTimeValue(int minute, float second = 0) {
 		m_InMinute = minute;
 		m_InSecond = second;
 	}

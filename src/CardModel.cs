@@ -132,3 +132,16 @@ public class CardHandle : MonoBehaviour
         return flipedAmount >= unlockedAmount;
     }
 }
+
+public enum GroupCard
+{
+    Group0,
+    Group1,
+    Group2,
+    Group3,
+}
+
+public enum BonusType
+{
+    None,
+}

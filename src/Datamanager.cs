@@ -204,6 +204,9 @@ public class DataManager : MonoBehaviour
     public void Init()
     {
         LoadUpgradeItemInfo();
+        LoadEnemiesInfo();
+        LoadUpgradeInfo();
+        LoadDroneData();
     }
 
     private void LoadUpgradeItemInfo()

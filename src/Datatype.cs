@@ -166,3 +166,12 @@ public class BoosterInfo
 
 
 #endregion LOCAL_DATA
+
+public enum BossType
+{
+	Boss1,
+	Boss2,
+	Boss3,
+	Boss4,
+	Boss5,
+}

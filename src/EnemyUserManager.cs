@@ -1,5 +1,3 @@
-using PlayerPrefs = MyPlayerPrefs.UnsecurePlayerPrefs.PlayerPrefs;
-using PlayerPrefsEditor = MyPlayerPrefs.UnsecurePlayerPrefs.PlayerPrefsEditor;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;

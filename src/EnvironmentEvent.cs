@@ -84,3 +84,9 @@ public class EnvironmentEvent : MonoBehaviour
         InvokeRepeating("EmitParticle", 0, 180f);
     }
 }
+
+public enum EventSeason
+{
+    Xmas = 0,
+    Halloween = 1,
+}

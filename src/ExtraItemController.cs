@@ -80,3 +80,9 @@ public class ExtraItemController : MonoBehaviour
         ObscuredPrefs.SetString("ExtraItem", JsonUtility.ToJson(extraItemJson));
     }
 }
+
+public enum ExtraItem
+{
+    DoubleExp = 0,
+    DoubleCoin = 1,
+}

@@ -57,6 +57,8 @@ public class FirebaseManager:MonoBehaviour
 				if (m_DependencyStatus != DependencyStatus.Available) {
 					Debug.LogError (
 						"Could not resolve all Firebase dependencies: " + m_DependencyStatus);
+				} else {
+					InitializeFirebase ();
 				}
 			});
 		} else {

@@ -100,3 +100,22 @@ public class FunctionButtonBack : MonoBehaviour {
 		}
 	}
 }
+
+public enum State
+{
+	PanelAbout,
+	PanelSetting,
+	PanelMainMenu,
+	PanelRoadShop,
+	PanelShop,
+	PanelUpgrade,
+	PopupUpgrade,
+	PopupNotEnoughMoney,
+	PanelPaintShop,
+	GameOver,
+	GamePause,
+	GameHub,
+	PanelPickups,
+	PanelSaveMe,
+	PanelRateGame,
+}

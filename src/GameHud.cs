@@ -76,7 +76,7 @@ public class GameHud : MonoBehaviour
     {
         long coin = BattleManager.Instance.playerInfo.coin;
         long kScore = BattleManager.Instance.playerInfo.killScore;
-        long bScore = BattleManager.Instance.playerInfo.score;
+        long bScore = (long)BattleManager.Instance.playerInfo.score;
         long eScore = BattleManager.Instance.playerInfo.enemyKilled;
         // The displayed score is the sum of kill score, base score and kills.
         totalscore = kScore + bScore + eScore;

@@ -4,7 +4,6 @@ using DG.Tweening;
 using Firebase.Database;
 using ObserverFramework;
 using Plugin;
-using NorneNoCore.DeepLink;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -91,6 +90,11 @@ public class MainMenu : MonoBehaviour
         // one after three seconds ends the game.
         if (m_HackingCheat)
             Invoke("ExitGame", 3f);
+    }
+
+    public void ExitGame()
+    {
+        Application.Quit();
     }
 
 

@@ -14,3 +14,15 @@ public class MissionInfo {
     public bool isAvailable;
     public CardReward[] cardRewards;
 }
+
+public enum MissionType
+{
+    Mission0,
+    Mission1,
+    Mission2,
+    Mission3,
+    Mission4,
+    Mission5,
+    Mission6,
+    Mission7,
+}

@@ -126,3 +126,9 @@ public class Obstacle : MonoBehaviour {
         }
     }
 }
+
+public enum ObstacleType
+{
+    Mine,
+    RoadObstacle,
+}

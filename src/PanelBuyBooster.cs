@@ -176,3 +176,9 @@ public class PanelBuyBooster : UIPanelCommon
         }
     }
 }
+
+public enum Currency
+{
+    Coin,
+    Gem,
+}

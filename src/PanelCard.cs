@@ -1,17 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Racer;
-
-[System.Serializable]
-public class GroupCardInfo
-{
-    /// <summary>
-    /// Each group always starts with eight slots, matching the "* 8" index maths used when cards
-    /// are laid out.
-    /// </summary>
-    public List<CardInfo> listCardInfo = new List<CardInfo>(new CardInfo[8]);
-}
 
 public class PanelCard : UIPanelCommon
 {

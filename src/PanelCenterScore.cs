@@ -105,3 +105,12 @@ public class PanelCenterScore : MonoBehaviour
 		gameObject.SetActive(false);
 	}
 }
+
+public enum LeaderboardConstants
+{
+	World = 0,
+	Weekly = 1,
+	Daily = 2,
+	Event = 3,
+	Networth = 4,
+}

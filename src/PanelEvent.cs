@@ -7,27 +7,6 @@ using UniRx;
 using DG.Tweening;
 using ObserverFramework;
 
-[System.Serializable]
-public class RewardRaking
-{
-    /// <summary>
-    /// Set at runtime to this entry's position in lstRewardRaking.
-    /// </summary>
-    public int index;
-    public RewardRakingItem[] lstRewardRakingItem;
-}
-
-[System.Serializable]
-public class RewardRakingItem
-{
-    public TypeRewardRaking typeReward;
-    public bool showNumber = true;
-    public Color colorgift;
-    public Sprite imgIconMask;
-    public Sprite imgIcon;
-    public List<BundleGift> lstBundleGift;
-}
-
 /// <summary>
 /// Values index lstImageIcon and lstColorGift, so the order here must match those arrays.
 /// </summary>

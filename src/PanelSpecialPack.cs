@@ -380,3 +380,35 @@ public class PanelSpecialPack : MonoBehaviour, HideParentPanel
         return amount;
     }
 }
+
+public enum TypeItemSpecialPack
+{
+    Coin,
+    Gem,
+    BooterShield,
+    BooterSuperWeapon,
+    BooterMultiphyPoint,
+    BooterRecoverFullHP,
+    BooterX2Stats,
+    BooterX2Drones,
+    LuckyWheel,
+    Card,
+    Lotto,
+    FillKey,
+    FillEnergy,
+    ExtraItemDoubleCoin,
+    ExtraItemDoubleExp,
+    CarTitan,
+    CarDestroyer,
+    CarXlighting,
+    CarWarlord,
+    CarTazboTracer,
+    UnlockAllCar,
+}
+
+public enum SpecialPackState
+{
+    NotOpen = 0,
+    Open = 1,
+    Purchased = 2,
+}

@@ -1,4 +1,3 @@
-using SimpleGear;
 using UnityEngine;
 
 public class PanelUpdate : MonoBehaviour

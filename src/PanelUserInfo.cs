@@ -4,7 +4,6 @@ using Facebook.Unity;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SocialPlatforms;
-using SimpleGear;
 
 public class PanelUserInfo : UIPanelCommon
 {

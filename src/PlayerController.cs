@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
-using Mobile;
 using ObserverFramework;
 using Plugin;
 using UnityEngine;
@@ -1472,4 +1471,10 @@ public class PlayerController : MonoBehaviour
       itemEffect[1].SetActive(false);
     }
   }
+}
+
+public enum PowerType
+{
+  Immortal,
+  Shadow,
 }

@@ -9,11 +9,15 @@ public enum CarType
 
 public enum DroneType
 {
-    normal = 0,
-    needle = 1,
-    flame = 2,
-    laser = 3,
-    max_level = 4,
+    DroneBullet = 0,
+    DroneSlow,
+    DroneRocket,
+    DroneLazer,
+    DroneSniper,
+    DroneHeal,
+    DroneMagnet,
+    DroneFlame,
+    DroneSawer,
 }
 [System.Serializable]
 public struct StrucDrone
@@ -47,6 +51,7 @@ public struct StructCar
     public Sprite[] sprite;//0: body, 1: gun, 2: ...
     public Sprite spriteButton;
     public Color32 sampleColor;
+    public CarColorInfo colorInfo;
 }
 
 [System.Serializable]
@@ -325,4 +330,18 @@ public class ResourceManager : MonoBehaviour
         }
         return m_Gates[0].name;
     }
+}
+
+[System.Serializable]
+public struct StructRoadObstacle
+{
+    public RoadEnum type;
+    public string[] textureName;
+}
+
+public enum MedalEnum
+{
+    Gold,
+    Silver,
+    Bronze,
 }

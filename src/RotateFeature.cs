@@ -28,3 +28,17 @@ public class Gift
     public string description;
     public Color32 color;
 }
+
+public enum ItemRotateType
+{
+    Boost,
+    Coin,
+    Coins,
+    Gasoline,
+    Gasolines,
+    Gems,
+    Magnet,
+    Gem,
+    Score,
+    Car,
+}

@@ -53,3 +53,10 @@ public class SkyPlaneRocket : Bullet
         shootType = _shootType;
     }
 }
+
+public enum ShootType
+{
+    Curve,
+    Straight,
+    Static,
+}

@@ -275,20 +275,20 @@ public class SoundManager : MonoBehaviour
     }
     public void PlayBackgroundMusic()
     {
-        // The comparisons follow RoadColor declaration order, and each bound is inclusive. Every
+        // The comparisons follow RoadEnum declaration order, and each bound is inclusive. Every
         // list needs at least one entry, because Random.Range(0, 0) returns 0, which would index
         // past an empty array.
-        if (BattleManager.Instance.CurrentRoadColor <= RoadColor.Red_4)
+        if (BattleManager.Instance.CurrentRoadColor <= RoadEnum.Red_4)
         {
             int index = Random.Range(0, listBGMMap1.Length);
             PlayMusic(listBGMMap1[index], true);
         }
-        else if (BattleManager.Instance.CurrentRoadColor <= RoadColor.BlueViolet_1)
+        else if (BattleManager.Instance.CurrentRoadColor <= RoadEnum.BlueViolet_1)
         {
             int index = Random.Range(0, listBGMMap2.Length);
             PlayMusic(listBGMMap2[index], true);
         }
-        else if (BattleManager.Instance.CurrentRoadColor <= RoadColor.DarkGray_1)
+        else if (BattleManager.Instance.CurrentRoadColor <= RoadEnum.DarkGray_1)
         {
             int index = Random.Range(0, listBGMMap3.Length);
             PlayMusic(listBGMMap3[index], true);

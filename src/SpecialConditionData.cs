@@ -65,3 +65,25 @@ public class SpecialConditionData : MonoBehaviour {
 		return valueOfCondition [(int)id].valueToReach;
 	}
 }
+
+public enum ConditionType
+{
+	Kill,
+	Ads,
+	Bundle,
+	Level,
+}
+
+public enum SpecialConditionID
+{
+	Condition0,
+	Condition1,
+	Condition2,
+	Condition3,
+	Condition4,
+	Condition5,
+	Condition6,
+	Condition7,
+	Condition8,
+	Condition9,
+}

@@ -85,3 +85,10 @@ public class TrainMember : Enemy {
         }
     }
 }
+
+public enum TypeTrain
+{
+    First,
+    Middle,
+    Last,
+}

@@ -1,5 +1,4 @@
 using UnityEngine;
-using RenneVik;
 
 /// <summary>
 /// Turret that aims at the player and fires pooled tank bullets in pairs while it is not a shadow

@@ -1,4 +1,4 @@
-using TutorialLayout;
+using ObserverFramework;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,3 +1,4 @@
+using ObserverFramework;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -75,7 +75,7 @@ public class WBPopupEnergy : MonoBehaviour
 		// event instead.
 		if ((int)playerInfo.gem >= 5 * numberEnergy)
 		{
-            NotifyInfo.Instance.SetInfo("You got", numberEnergy.ToString(), "energy", true, hasSound: true);
+            NotifyInfo.Instance.SetInfo("You got", numberEnergy.ToString(), "energy", true, true);
 
 			playerInfo.SubGem(5 * numberEnergy);
 			playerInfo.AddEnergy((int)numberEnergy);
@@ -137,7 +137,7 @@ public class WBPopupEnergy : MonoBehaviour
 		var playerInfo = BattleManager.Instance.playerInfo;
 		playerInfo.AddEnergy(1);
 
-        NotifyInfo.Instance.SetInfo("You got", 1.ToString(), "energy", true, hasSound: true);
+        NotifyInfo.Instance.SetInfo("You got", 1.ToString(), "energy", true, true);
 
 		if ((int)playerInfo.energy >= 5)
 		{

@@ -14,7 +14,7 @@ public class RewardGiveUI
 	{
 	}
 
-	public RewardGiveUI(Sprite _spriteIcon, Sprite _spriteMask, int _num, bool _isCar)
+	public RewardGiveUI(Sprite _spriteIcon, Sprite _spriteMask, int _num, bool _isCar = false)
 	{
 		spriteIcon = _spriteIcon;
 		spriteMask = _spriteMask;

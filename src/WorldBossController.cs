@@ -1082,3 +1082,13 @@ public class WorldBossController : SingletonSingle<WorldBossController>
     }
 
 }
+
+public enum Boss
+{
+    Boss1,
+    Boss2,
+    Boss3,
+    Boss4,
+    Boss5,
+    Limit,
+}

@@ -1,0 +1,21 @@
+public enum AchievementCategory
+{
+	CollectCoins,
+	CollectMagnet,
+	CollectHP,
+	CollectBoostSpeed,
+	CollectDoubleShoot,
+	CollectMufactor,
+	DestroyEnemys,
+	DestroyBoss,
+	Killplayer,
+	AvoidRoadHazards,
+	UpgradeDrone,
+	DiceTurn,
+	LottoPlay,
+	RewardDailyDay,
+	WatchVideoAds,
+	ShareScreenshoot,
+	BuyGoldFirstTime,
+	BuyKeyFirstTime,
+}

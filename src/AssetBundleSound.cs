@@ -1,0 +1,6 @@
+[System.Serializable]
+public class AssetBundleSound
+{
+	public SoundType type;
+	public string assetName;
+}

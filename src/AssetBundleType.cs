@@ -1,0 +1,36 @@
+public enum AssetBundleType
+{
+	[AssetName("bgm1")]
+	Bgm1,
+	[AssetName("bgm2")]
+	Bgm2,
+	[AssetName("achievement")]
+	Achievement,
+	[AssetName("boss5")]
+	Boss5,
+	[AssetName("boss4")]
+	Boss4,
+	[AssetName("boss1")]
+	Boss1,
+	[AssetName("tracermain")]
+	TracerMain,
+	[AssetName("tracercolor")]
+	TracerColor,
+	[AssetName("vehicle6")]
+	Vehicle6,
+	[AssetName("cardframe")]
+	CardFrame,
+	[AssetName("card")]
+	Card,
+	[AssetName("map")]
+	Map,
+	[AssetName("uichristmas")]
+	UiChristmas,
+	shadowmain,
+	shadowcolor,
+	forestmain,
+	forestcolor,
+	christmasmain,
+	christmascolor,
+	Limit,
+}

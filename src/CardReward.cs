@@ -1,0 +1,8 @@
+[System.Serializable]
+public class CardReward
+{
+	public GroupCard cardMin;
+	public GroupCard cardMax;
+	public int indexMin;
+	public int indexMax;
+}

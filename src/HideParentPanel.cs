@@ -1,0 +1,4 @@
+public interface HideParentPanel
+{
+	void HideByCloseButton();
+}

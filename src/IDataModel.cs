@@ -1,0 +1,4 @@
+public interface IDataModel
+{
+	void RestoreData();
+}

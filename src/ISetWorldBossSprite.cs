@@ -1,0 +1,4 @@
+public interface ISetWorldBossSprite
+{
+	void SetSprite();
+}

@@ -1,0 +1,8 @@
+public enum SceneName
+{
+	MainMenu,
+	InGame,
+	Road,
+	UpgradeCar,
+	Drone,
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public class Sound
+{
+	public SoundType type;
+	public AudioClip clip;
+}

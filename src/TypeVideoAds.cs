@@ -1,0 +1,8 @@
+public enum TypeVideoAds
+{
+	AdsRewardCoin,
+	AdsRewardKey,
+	AdsRewardCar,
+	AdsRewardEnergy,
+	AdsReReward,
+}

@@ -1,0 +1,38 @@
+// Stand-in for the Unity engine's Java bridge (AndroidJavaObject, AndroidJavaClass): each object records the calls
+// made on it, in a log per Java class that the host and tests can read.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class AndroidJavaObject : IDisposable
+	{
+		public static readonly Dictionary<string, List<string>> Calls = new Dictionary<string, List<string>>();
+		readonly string m_ClassName;
+
+		public AndroidJavaObject(string className, params object[] args)
+		{
+			m_ClassName = className;
+			Record("<init>", args);
+		}
+
+		void Record(string method, object[] args)
+		{
+			if (!Calls.TryGetValue(m_ClassName, out List<string> log))
+				Calls[m_ClassName] = log = new List<string>();
+			log.Add(method + "(" + string.Join(", ", Array.ConvertAll(args ?? new object[0], a => a is Array arr ? "[" + string.Join(", ", (object[])arr) + "]" : Convert.ToString(a))) + ")");
+		}
+
+		public void Call(string methodName, params object[] args) { Record(methodName, args); }
+		public T Call<T>(string methodName, params object[] args) { Record(methodName, args); return default(T); }
+		public void CallStatic(string methodName, params object[] args) { Record(methodName, args); }
+		public T CallStatic<T>(string methodName, params object[] args) { Record(methodName, args); return default(T); }
+		public T GetStatic<T>(string fieldName) { return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(m_ClassName + "." + fieldName) : default(T); }
+		public void Dispose() { }
+	}
+
+	public class AndroidJavaClass : AndroidJavaObject
+	{
+		public AndroidJavaClass(string className) : base(className) { }
+	}
+}
