@@ -22,6 +22,7 @@ namespace Start
 		readonly List<Component> m_Components = new List<Component>();
 		readonly HashSet<Component> m_Filled = new HashSet<Component>();
 		readonly HashSet<Type> m_ActiveTypes = new HashSet<Type>();
+		readonly Dictionary<Component, JObject> m_Data = new Dictionary<Component, JObject>();
 
 		/// <summary>A root object holding the given component, active unless told otherwise.</summary>
 		public T Add<T>(bool active = true) where T : Component
@@ -70,7 +71,11 @@ namespace Start
 				Component c = m_Components[i];
 				if (!m_Filled.Add(c) || c.GetType().Assembly != GameAssembly)
 					continue;
-				ApplyInspectorData(c);
+				string file = Path.Combine(Resources.Root, "Inspector", c.GetType().Name + ".json");
+				if (File.Exists(file))
+					ApplyData(c, JObject.Parse(File.ReadAllText(file)));
+				if (m_Data.TryGetValue(c, out JObject own))
+					ApplyData(c, own);
 				FillObject(c, c.GetType(), c);
 			}
 		}
@@ -189,14 +194,11 @@ namespace Start
 
 		/// <summary>
 		/// Inspector data: the serializable fields as JsonUtility reads them; a field that holds objects (a component,
-		/// a GameObject, an asset, or an array of them) takes a count, or an array whose length is the count.
+		/// a GameObject, an asset, or an array of them) takes a count, or an array whose elements are names or, for game
+		/// components, that element's own inspector data.
 		/// </summary>
-		void ApplyInspectorData(Component c)
+		void ApplyData(Component c, JObject data)
 		{
-			string file = Path.Combine(Resources.Root, "Inspector", c.GetType().Name + ".json");
-			if (!File.Exists(file))
-				return;
-			JObject data = JObject.Parse(File.ReadAllText(file));
 			JsonUtility.FromJsonOverwrite(data.ToString(), c);
 			foreach (JProperty p in data.Properties())
 			{
@@ -204,19 +206,29 @@ namespace Start
 				Type et = f == null ? null : Element(f.FieldType);
 				if (f == null)
 					continue;
-				if (typeof(Object).IsAssignableFrom(f.FieldType) && p.Value.Type == JTokenType.String)
-					f.SetValue(c, Named(f.FieldType, (string)p.Value, c));
+				if (typeof(Object).IsAssignableFrom(f.FieldType))
+					f.SetValue(c, Item(f.FieldType, p.Value, c, f.Name));
 				if (et == null || !typeof(Object).IsAssignableFrom(et))
 					continue;
 				int count = p.Value.Type == JTokenType.Integer ? (int)p.Value : p.Value is JArray a ? a.Count : 0;
 				Array items = Array.CreateInstance(et, count);
 				for (int i = 0; i < count; i++)
-				{
-					JToken item = p.Value is JArray arr ? arr[i] : null;
-					items.SetValue(item != null && item.Type == JTokenType.String ? Named(et, (string)item, c) : Fresh(et, c, f.Name + i), i);
-				}
+					items.SetValue(Item(et, p.Value is JArray arr ? arr[i] : null, c, f.Name + i), i);
 				f.SetValue(c, f.FieldType.IsArray ? items : Activator.CreateInstance(f.FieldType, items));
 			}
+		}
+
+		object Item(Type t, JToken item, Component owner, string name)
+		{
+			if (item is JObject data && typeof(Component).IsAssignableFrom(t) && t.Assembly == GameAssembly)
+			{
+				Component made = Make(t, owner, name);
+				m_Data[made] = data;
+				return made;
+			}
+			if (item != null && item.Type == JTokenType.String)
+				return Named(t, (string)item, owner);
+			return Fresh(t, owner, name);
 		}
 
 		/// <summary>A new element of an object array: its own placeholder or component.</summary>
