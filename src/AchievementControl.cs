@@ -67,11 +67,11 @@ public class AchievementControl : MonoBehaviour
         // Lookup table indexed by the category's enum value, so every AchievementCategory value
         // must be below 57.
         m_AchievementData = new AchievementObject[57];
-        if (!PlayerPrefs.HasKey(KEY_ACHIEVEMENT))
+        if (!ObscuredPrefs.HasKey(KEY_ACHIEVEMENT))
         {
             // On first run nothing is loaded, and the inspector defaults are written as the
             // starting state.
-            PlayerPrefs.SetString(KEY_ACHIEVEMENT, JsonUtility.ToJson(achievementJson));
+            ObscuredPrefs.SetString(KEY_ACHIEVEMENT, JsonUtility.ToJson(achievementJson));
         }
         else
         {

@@ -68,8 +68,10 @@ public class CardHandle : MonoBehaviour
         }
         if (!PlayerPrefs.HasKey(KEY_CARDCOLLECTION))
         {
-            // First run: saves the empty album so the key exists from then on.
+            // First run: saves the empty album so the key exists from then on, and keeps it as saved,
+            // with an empty card in every slot.
             PlayerPrefs.SetString(KEY_CARDCOLLECTION, JsonUtility.ToJson(DataManager.s_Instance.localUserData.userCardJson));
+            DataManager.s_Instance.localUserData.userCardJson = JsonUtility.FromJson<ListUserCardJson>(PlayerPrefs.GetString(KEY_CARDCOLLECTION));
         }
         else
         {

@@ -17,6 +17,8 @@ public class FunctionButtonBack : MonoBehaviour {
 		// GetKeyUp fires once on release, so holding the key still triggers only one back action.
 		if(Input.GetKeyUp(KeyCode.Escape))
 		{
+			CheckState ();
+			CheckStateInGame ();
 			ProgressButtonBack ();
 		}
 	}
@@ -48,8 +50,8 @@ public class FunctionButtonBack : MonoBehaviour {
 		}
 	}
 	/// <summary>
-	/// Acts on the state last stored by CheckState or CheckStateInGame, not on whatever panel is
-	/// open at the moment of the key press.
+	/// Acts on the state last stored by CheckState or CheckStateInGame; when no listed panel is
+	/// open, the state from the previous press stays.
 	/// </summary>
 	void ProgressButtonBack ()
 	{

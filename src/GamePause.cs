@@ -119,6 +119,7 @@ public class GamePause : MonoBehaviour
         BattleManager.Instance.Init();
         PlayerController.Instance.Init();
         EnemyGenerator.Instance.ResetGame();
+        gameObject.SetActive(false);
     }
 
     public void BtnGoHome()

@@ -85,14 +85,17 @@ public class LocalNotificationController : MonoBehaviour
     }
 
     public void StopLocalNotificationGasolineKey() {
+        localNotificationAndroid.CancelOnePushLocalNotification();
     }
 
     public void StopAllLocalNotification()
     {
+        localNotificationAndroid.CancelAllLocalNotification();
     }
 
     public void ClearAllLocalNotification()
     {
+        localNotificationAndroid.ClearAllLocalNotification();
     }
 
 }

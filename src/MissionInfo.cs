@@ -17,12 +17,12 @@ public class MissionInfo {
 
 public enum MissionType
 {
-    Mission0,
-    Mission1,
-    Mission2,
-    Mission3,
-    Mission4,
-    Mission5,
-    Mission6,
-    Mission7,
+    KillEnemy,
+    CollectCoin,
+    CollectGem,
+    UseBooster,
+    KillBoss,
+    DestroyTrain,
+    PickupItem,
+    Score,
 }

@@ -29,8 +29,6 @@ public class PackGemManager : MonoBehaviour {
 	public void BuyIAPGem(int iapID = 1)
 	{
 		IAPGame.IAPController.Instance.BuyProductID (IAPGame.IAPController.Instance.listProducts[iapID].idProduct);
-
-		BackupManager.instance.SubmitData<CurrencyDataModel>();
 	}
 	public void BtnBack()
 	{

@@ -87,7 +87,7 @@ public class PanelLotto : UIPanelCommon
         }
         else
         {
-            this.PostEvent(EventID.ActiveNotEnoughCoin);
+            this.PostEvent(EventID.ActiveNotEnoughCoin, true);
         }
     }
     public void FreeLottoTicket()

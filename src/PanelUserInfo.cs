@@ -176,6 +176,7 @@ public class PanelUserInfo : UIPanelCommon
         SoundManager.Instance.PlayOnShoot(SoundType.Click);
         buttonBackup.SetActive(false);
         PlayFabsControl.s_Instance.SaveUserBackup();
+        BackupManager.instance.SubmitData();
         panelConfirm.SetActive(false);
     }
 

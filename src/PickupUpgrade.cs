@@ -154,7 +154,8 @@ public class PickupUpgrade : MonoBehaviour
 	public void BtnBack()
 	{
 		SoundManager.Instance.PlayOnShoot(SoundType.Click);
-        Upgrade.Instance.Open();
+        if (Upgrade.Instance)
+            Upgrade.Instance.Open();
         panelUI.Close();
     }
     #endregion

@@ -981,7 +981,7 @@ public class PlayerController : MonoBehaviour
     mousePos.y = m_Transform.position.y;
     // m_Distance is the finger-to-car offset taken at touch down, so the car follows the drag
     // without jumping under the finger.
-    Vector2 newPosition = new Vector2(mousePos.x - m_Distance, m_Transform.position.y);
+    Vector2 newPosition = new Vector2(mousePos.x + m_Distance, m_Transform.position.y);
     bool checkWithLimit = newPosition.x >= m_LimitLeft && newPosition.x <= m_LimitRight;
     if (checkWithLimit)
     {
@@ -1000,7 +1000,7 @@ public class PlayerController : MonoBehaviour
     mousePos.y = m_Transform.position.y;
     m_Distance = Vector2.Distance(m_Transform.position, mousePos);
     // The offset is signed. It is positive when the car is right of the finger, so mousePos.x
-    // minus m_Distance gives the car's x.
+    // plus m_Distance gives the car's x.
     m_Distance = m_Transform.position.x > mousePos.x ? m_Distance : -m_Distance;
   }
 

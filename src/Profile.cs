@@ -409,5 +409,6 @@ public class Profile
     public void SaveExperience(int ValueIn)
     {
         ObscuredPrefs.SetInt(KEY_EXPERIENCE, ValueIn);
+        Experience = ValueIn;
     }
 }

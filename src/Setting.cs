@@ -53,7 +53,7 @@ public class Setting : MonoBehaviour
 
     public void SetRandomRoad()
     {
-        Profile.Instance.RandomRoad = true;
+        Profile.Instance.RandomRoad = ToggleRandomRoad.isOn;
         if (ToggleRandomRoad.isOn)
         {
             Profile.Instance.Save("RoadRandom", 1);

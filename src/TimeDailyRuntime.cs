@@ -245,14 +245,14 @@ public class TimeDailyRuntime : MonoBehaviour
 			int num = m_Receive[day];
 			BattleManager.Instance.playerInfo.AddCoin(num);
 			NotifyInfo.Instance.SetInfo("You got", num.ToString(), "coins", true, true);
-			AchievementControl.instance.ReportValueAchievement(AchievementCategory.RewardDailyDay, 1L);
+			AchievementControl.instance.ReportValueAchievement(AchievementCategory.RewardDailyDay, 1L, true);
 		}
 		else
 		{
 			int num = m_Receive[m_Receive.Length - 1];
 			BattleManager.Instance.playerInfo.AddGem(num);
 			NotifyInfo.Instance.SetInfo("You got", num.ToString(), "gems", true, true);
-			AchievementControl.instance.ReportValueAchievement(AchievementCategory.RewardDailyDay, 1L);
+			AchievementControl.instance.ReportValueAchievement(AchievementCategory.RewardDailyDay, 1L, true);
 		}
 		GoogleAnalyticsControl.instance.LogEventHaveLevel(TypeAnalyticsEvent.DailyReward, "Day_" + day);
 	}

@@ -160,6 +160,7 @@ public class UITopPlayerInfo : MonoBehaviour {
 	{
 		txtTimeKey.gameObject.SetActive (isAcion);
 		txtTimeKey.text = value;
+		panelKey.SetTimeKey (value, isAcion);
 	}
 
 	public void OpenFanPage(){

@@ -269,7 +269,7 @@ public class Upgrade : MonoBehaviour
     {
         if (BattleManager.Instance.playerInfo.coin < m_NextMainWeaponInfo.upgradeCoin)
         {
-            this.PostEvent(EventID.ActiveNotEnoughCoin);
+            this.PostEvent(EventID.ActiveNotEnoughCoin, true);
             PlaySoundClick();
             return;
         }
@@ -293,7 +293,7 @@ public class Upgrade : MonoBehaviour
     {
         if (BattleManager.Instance.playerInfo.coin < m_NextArmorInfo.upgradeCoin)
         {
-            this.PostEvent(EventID.ActiveNotEnoughCoin);
+            this.PostEvent(EventID.ActiveNotEnoughCoin, true);
             PlaySoundClick();
             return;
         }
@@ -346,7 +346,7 @@ public class Upgrade : MonoBehaviour
             {
                 if (BattleManager.Instance.playerInfo.gem < m_NextSideWeaponInfo.upgradeCoin)
                 {
-                    this.PostEvent(EventID.ActiveNotEnoughGem);
+                    this.PostEvent(EventID.ActiveNotEnoughGem, true);
                     PlaySoundClick();
                     return;
                 }
@@ -360,7 +360,7 @@ public class Upgrade : MonoBehaviour
             {
                 if (BattleManager.Instance.playerInfo.coin < m_NextSideWeaponInfo.upgradeCoin)
                 {
-                    this.PostEvent(EventID.ActiveNotEnoughCoin);
+                    this.PostEvent(EventID.ActiveNotEnoughCoin, true);
                     PlaySoundClick();
                     return;
                 }
@@ -412,7 +412,7 @@ public class Upgrade : MonoBehaviour
             {
                 if (BattleManager.Instance.playerInfo.gem < m_NextTurretInfo.upgradeCoin)
                 {
-                    this.PostEvent(EventID.ActiveNotEnoughGem);
+                    this.PostEvent(EventID.ActiveNotEnoughGem, true);
                     PlaySoundClick();
                     return;
                 }
@@ -426,7 +426,7 @@ public class Upgrade : MonoBehaviour
             {
                 if (BattleManager.Instance.playerInfo.coin < m_NextTurretInfo.upgradeCoin)
                 {
-                    this.PostEvent(EventID.ActiveNotEnoughCoin);
+                    this.PostEvent(EventID.ActiveNotEnoughCoin, true);
                     PlaySoundClick();
                     return;
                 }
@@ -626,14 +626,12 @@ public class Upgrade : MonoBehaviour
     public void BtnBack()
     {
         PlaySoundClick();
-        // With ads removed, this returns before the backup submit and the scene load.
         if (Plugin.AdmobController.instance != null)
         {
-            if (Profile.Instance.IsRemoveAds)
+            if (!Profile.Instance.IsRemoveAds)
             {
-                return;
+                Plugin.AdmobController.instance.showBanner();
             }
-            Plugin.AdmobController.instance.showBanner();
         }
         if (m_IsUpgrade)
         {

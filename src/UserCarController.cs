@@ -191,5 +191,10 @@ public class UserCarController : MonoBehaviour
 		m_Rigidbody2D.velocity = new Vector2(0, -0.25f);
 	}
 
+	void ResetSpeed()
+	{
+		MoveDown();
+	}
+
 	#endregion
 }

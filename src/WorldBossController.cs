@@ -755,7 +755,7 @@ public class WorldBossController : SingletonSingle<WorldBossController>
             {
                 int random = Random.Range(0, 6);
                 BoosterType r = (BoosterType)random;
-                DataManager.s_Instance.SetAmountBooster(r, 1);
+                DataManager.s_Instance.SetAmountBooster(r, DataManager.s_Instance.GetAmountBooster(r) + 1);
                 BoosterInfo boosterReward = DataManager.s_Instance.GetBoosterInfo(r);
 
                 RewardGiveUI itemBooster = new RewardGiveUI(boosterReward.spriteBooster, null, 1);

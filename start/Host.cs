@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using IAPGame;
+using PlayFab;
 using Plugin;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -30,7 +32,6 @@ namespace Start
 			LayerMask.SetLayerName(12, "Chopper");
 			LayerMask.SetLayerName(13, "BulletDrone");
 			LayerMask.SetLayerName(14, "BulletTurret");
-			Physics2D.gravity = Vector2.zero;
 			SceneManager.Register(SceneName.MainMenu.ToString(), Scenes.MainMenu);
 			SceneManager.Register(SceneName.InGame.ToString(), Scenes.InGame);
 			SceneManager.Register(SceneName.Road.ToString(), Scenes.Road);
@@ -44,6 +45,18 @@ namespace Start
 			Configure();
 			Engine.Run(() => SceneManager.LoadNow(SceneName.MainMenu.ToString()));
 			return Engine.RunUntil(InMainMenu, maxFrames);
+		}
+
+		/// <summary>
+		/// The title's other players, as its server holds them: two rivals on every leaderboard (the start only; tests add
+		/// their own).
+		/// </summary>
+		public static void SeedPlayers()
+		{
+			PlayFabServerStandIn.AddPlayer("RoadKing", new Dictionary<string, int>
+				{ { "Highscore", 1500 }, { "HighscoreWeekly", 900 }, { "ScoreDaily", 300 }, { "HalloweenEvent", 700 }, { "Networth", 5000 } });
+			PlayFabServerStandIn.AddPlayer("Slowpoke", new Dictionary<string, int>
+				{ { "Highscore", 50 }, { "HighscoreWeekly", 40 }, { "ScoreDaily", 20 }, { "HalloweenEvent", 10 }, { "Networth", 50 } });
 		}
 
 		/// <summary>The splash has gone and the main menu panel is up.</summary>

@@ -18,6 +18,7 @@ namespace Start
 
 		public static int Main(string[] args)
 		{
+			Host.SeedPlayers();
 			Host.Boot();
 			Console.WriteLine(Host.InMainMenu() ? "Main menu shown. Type 'help' for commands." : "The main menu did not show.");
 			string line;
@@ -47,10 +48,12 @@ namespace Start
 
 		public const string Help = @"Commands:
   Class.Method [args]   call a method on the live instance of a game class, as a button or animation event does
+  Object.Method [args]  the same on the object of that name (one of several alike; name#2 is the third of that name)
   Class.field           show a field or property of the live instance (or a static one)
   frames N              run N frames (one frame is 1/30 s)
   press X Y | move X Y | release   the pointer, in screen pixels (720 x 1280)
   key Escape            press a key (Escape is the back key)
+  text NAME words       type words into the input field on the object named NAME
   pause | resume        the app goes to the background and back
   screen                the active panels and the texts they show
   quit                  close the game
@@ -87,6 +90,9 @@ Each command is followed by " + "30 frames.";
 					break;
 				case "screen":
 					return Screen();
+				case "text":
+					Engine.Run(() => TypeText(parts[1], string.Join(" ", parts.Skip(2))));
+					break;
 				default:
 					Engine.Run(() => result = Call(parts[0], parts.Skip(1).ToArray()));
 					break;
@@ -100,10 +106,13 @@ Each command is followed by " + "30 frames.";
 			int dot = target.LastIndexOf('.');
 			if (dot <= 0)
 				throw new ArgumentException("Unknown command '" + target + "'. Type 'help'.");
-			Type type = Host.GameType(target.Substring(0, dot)) ?? throw new ArgumentException("No class " + target.Substring(0, dot));
 			string member = target.Substring(dot + 1);
-			object instance = Host.Live(type);
 			const BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.FlattenHierarchy;
+			// An object's name in place of the class picks that object's component (one of several alike), else the object.
+			GameObject named = Host.GameType(target.Substring(0, dot)) == null ? Named(target.Substring(0, dot)) : null;
+			MonoBehaviour own = named ? named.GetComponents<MonoBehaviour>().FirstOrDefault(c => c.GetType().GetMember(member, flags).Length > 0) : null;
+			Type type = own ? own.GetType() : named ? typeof(GameObject) : Host.GameType(target.Substring(0, dot)) ?? throw new ArgumentException("No class " + target.Substring(0, dot));
+			object instance = own ? own : named ? named : Host.Live(type);
 			MethodInfo method = type.GetMethods(flags).Where(m => m.Name == member && Fits(m, args.Length)).OrderBy(m => m.GetParameters().Length).FirstOrDefault();
 			if (method == null)
 			{
@@ -121,6 +130,22 @@ Each command is followed by " + "30 frames.";
 			if (r is System.Collections.IEnumerator routine && instance is MonoBehaviour mb)
 				mb.StartCoroutine(routine);
 			return method.ReturnType == typeof(void) || r is System.Collections.IEnumerator ? "ok" : Describe(r);
+		}
+
+		/// <summary>The player types into an input field and leaves it.</summary>
+		static void TypeText(string name, string words)
+		{
+			InputField field = (Host.FindObject(name) ?? throw new ArgumentException("No object named " + name)).GetComponent<InputField>()
+				?? throw new ArgumentException(name + " is not an input field");
+			field.text = words;
+			field.onEndEdit.Invoke(field.text);
+		}
+
+		/// <summary>An object by name; "name#2" is the third object of that name.</summary>
+		static GameObject Named(string name)
+		{
+			int hash = name.LastIndexOf('#');
+			return hash < 0 ? Host.FindObject(name) : Resources.FindObjectsOfTypeAll<GameObject>().Where(g => g.name == name.Substring(0, hash)).ElementAtOrDefault(int.Parse(name.Substring(hash + 1)));
 		}
 
 		static object Need(object instance, Type type)
@@ -144,7 +169,7 @@ Each command is followed by " + "30 frames.";
 				return bool.Parse(s);
 			if (typeof(Component).IsAssignableFrom(t) || t == typeof(GameObject))
 			{
-				GameObject go = Host.FindObject(s) ?? throw new ArgumentException("No object named " + s);
+				GameObject go = Named(s) ?? throw new ArgumentException("No object named " + s);
 				return t == typeof(GameObject) ? go : (object)go.GetComponent(t);
 			}
 			return Convert.ChangeType(s, t, CultureInfo.InvariantCulture);

@@ -23,6 +23,7 @@ namespace Start
 		readonly HashSet<Component> m_Filled = new HashSet<Component>();
 		readonly HashSet<Type> m_ActiveTypes = new HashSet<Type>();
 		readonly Dictionary<Component, JObject> m_Data = new Dictionary<Component, JObject>();
+		readonly HashSet<(object, FieldInfo)> m_None = new HashSet<(object, FieldInfo)>();
 
 		/// <summary>A root object holding the given component, active unless told otherwise.</summary>
 		public T Add<T>(bool active = true) where T : Component
@@ -112,7 +113,7 @@ namespace Start
 			foreach (FieldInfo f in SerializedFields(type))
 			{
 				object v = f.GetValue(target);
-				if (v is Object o && !o || v == null)
+				if ((v is Object o && !o || v == null) && !m_None.Contains((target, f)))
 				{
 					object filled = Blank(f.FieldType, owner, f.Name);
 					if (filled != null)
@@ -120,13 +121,28 @@ namespace Start
 				}
 				else if (IsPlainSerializable(f.FieldType))
 					FillObject(v, f.FieldType, owner);
+				else if (IsStruct(f.FieldType))
+				{
+					FillObject(v, f.FieldType, owner);
+					f.SetValue(target, v);
+				}
 				else if (v is IList list)
 					for (int i = 0; i < list.Count; i++)
 						if (list[i] == null && Element(f.FieldType) is Type et && typeof(Object).IsAssignableFrom(et))
 							list[i] = Blank(et, owner, f.Name + i);
-						else if (list[i] != null && IsPlainSerializable(list[i].GetType()))
-							FillObject(list[i], list[i].GetType(), owner);
+						else if (list[i] != null && (IsPlainSerializable(list[i].GetType()) || IsStruct(list[i].GetType())))
+						{
+							object item = list[i];
+							FillObject(item, item.GetType(), owner);
+							list[i] = item;
+						}
 			}
+		}
+
+		/// <summary>A serializable struct of the game's, filled as its classes are.</summary>
+		static bool IsStruct(Type t)
+		{
+			return t.IsValueType && !t.IsPrimitive && !t.IsEnum && t.IsSerializable && t.Assembly == GameAssembly;
 		}
 
 		static bool IsPlainSerializable(Type t)
@@ -195,27 +211,45 @@ namespace Start
 		/// <summary>
 		/// Inspector data: the serializable fields as JsonUtility reads them; a field that holds objects (a component,
 		/// a GameObject, an asset, or an array of them) takes a count, or an array whose elements are names or, for game
-		/// components, that element's own inspector data.
+		/// components, that element's own inspector data; null leaves a single one at None.
 		/// </summary>
 		void ApplyData(Component c, JObject data)
 		{
 			JsonUtility.FromJsonOverwrite(data.ToString(), c);
+			Objects(c, data, c);
+		}
+
+		/// <summary>
+		/// The object-holding fields the data names, in the target and in the serializable classes and structs it
+		/// holds (a struct is changed in its box, which is returned).
+		/// </summary>
+		object Objects(object target, JObject data, Component c)
+		{
 			foreach (JProperty p in data.Properties())
 			{
-				FieldInfo f = SerializedFields(c.GetType()).FirstOrDefault(x => x.Name == p.Name);
+				FieldInfo f = SerializedFields(target.GetType()).FirstOrDefault(x => x.Name == p.Name);
 				Type et = f == null ? null : Element(f.FieldType);
 				if (f == null)
 					continue;
-				if (typeof(Object).IsAssignableFrom(f.FieldType))
-					f.SetValue(c, Item(f.FieldType, p.Value, c, f.Name));
+				if (typeof(Object).IsAssignableFrom(f.FieldType) && p.Value.Type == JTokenType.Null)
+					m_None.Add((target, f));
+				else if (typeof(Object).IsAssignableFrom(f.FieldType))
+					f.SetValue(target, Item(f.FieldType, p.Value, c, f.Name));
+				else if (p.Value is JObject o && f.GetValue(target) is object v && (IsPlainSerializable(f.FieldType) || IsStruct(f.FieldType)))
+					f.SetValue(target, Objects(v, o, c));
+				else if (p.Value is JArray nested && f.GetValue(target) is IList list && et != null && (IsPlainSerializable(et) || IsStruct(et)))
+					for (int i = 0; i < nested.Count && i < list.Count; i++)
+						if (nested[i] is JObject io && list[i] != null)
+							list[i] = Objects(list[i], io, c);
 				if (et == null || !typeof(Object).IsAssignableFrom(et))
 					continue;
 				int count = p.Value.Type == JTokenType.Integer ? (int)p.Value : p.Value is JArray a ? a.Count : 0;
 				Array items = Array.CreateInstance(et, count);
 				for (int i = 0; i < count; i++)
 					items.SetValue(Item(et, p.Value is JArray arr ? arr[i] : null, c, f.Name + i), i);
-				f.SetValue(c, f.FieldType.IsArray ? items : Activator.CreateInstance(f.FieldType, items));
+				f.SetValue(target, f.FieldType.IsArray ? items : Activator.CreateInstance(f.FieldType, items));
 			}
+			return target;
 		}
 
 		object Item(Type t, JToken item, Component owner, string name)

@@ -146,12 +146,13 @@ namespace Plugin{
         public void HandleRewardBasedVideoClosed(object sender, EventArgs args)
         {
             MonoBehaviour.print("HandleRewardBasedVideoClosed event received");
+            this.RequestRewardedVideo();
         }
 
         public void HandleRewardBasedVideoRewarded(object sender, Reward args)
         {
             NotifyInfo _notifyInfo = NotifyInfo.Instance;
-            if (typeOfReward == TypeVideoAds.AdsReReward)
+            if (typeOfReward == TypeVideoAds.AdsReReward || typeOfReward == TypeVideoAds.AdsRewardCoin)
             {
                 BattleManager.Instance.playerInfo.AddCoin(100, true, false);
                 _notifyInfo.SetInfo("You got", 100.ToString(), "coins.", true, true);
@@ -189,7 +190,7 @@ namespace Plugin{
 
         public bool CheckLoadRewardVideo()
         {
-            if (rewardBasedVideo.IsLoaded())
+            if (rewardBasedVideo != null && rewardBasedVideo.IsLoaded())
             {
                 return true;
             }
@@ -205,8 +206,7 @@ namespace Plugin{
         {
             rewardBasedVideo.Show();
             typeOfReward = id;
-            if (item)
-                this.item = item;
+            this.item = item;
 
         }
 

@@ -6,21 +6,19 @@ public class _2dxFX_DestroyedFX : MonoBehaviour
 {
 	public float _Alpha = 1f;
 	public float Destroyed = 0f;
-	public Image CanvasImage;
+	Image m_CanvasImage;
 
-	void Awake()
+	/// <summary>The UI image the effect draws on; the effect's object always has one, as in the scenes.</summary>
+	public Image CanvasImage
 	{
-		FindImage();
-	}
-
-	void Start()
-	{
-		FindImage();
-	}
-
-	void FindImage()
-	{
-		if (CanvasImage == null)
-			CanvasImage = GetComponent<Image>();
+		get
+		{
+			if (m_CanvasImage == null)
+				m_CanvasImage = GetComponent<Image>();
+			if (m_CanvasImage == null)
+				m_CanvasImage = gameObject.AddComponent<Image>();
+			return m_CanvasImage;
+		}
+		set { m_CanvasImage = value; }
 	}
 }

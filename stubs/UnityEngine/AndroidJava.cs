@@ -1,7 +1,9 @@
 // Stand-in for the Unity engine's Java bridge (AndroidJavaObject, AndroidJavaClass): each object records the calls
-// made on it, in a log per Java class that the host and tests can read.
+// made on it, in a log per Java class that the host and tests can read. A Java class that has a stand-in here (a C#
+// type whose full name is the Java class name) gets its calls passed to that type's static method of the same name.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -23,10 +25,17 @@ namespace UnityEngine
 			log.Add(method + "(" + string.Join(", ", Array.ConvertAll(args ?? new object[0], a => a is Array arr ? "[" + string.Join(", ", (object[])arr) + "]" : Convert.ToString(a))) + ")");
 		}
 
-		public void Call(string methodName, params object[] args) { Record(methodName, args); }
-		public T Call<T>(string methodName, params object[] args) { Record(methodName, args); return default(T); }
-		public void CallStatic(string methodName, params object[] args) { Record(methodName, args); }
-		public T CallStatic<T>(string methodName, params object[] args) { Record(methodName, args); return default(T); }
+		object Invoke(string method, object[] args)
+		{
+			Record(method, args);
+			MethodInfo plugin = typeof(AndroidJavaObject).Assembly.GetType(m_ClassName)?.GetMethod(method, BindingFlags.Public | BindingFlags.Static);
+			return plugin?.Invoke(null, args);
+		}
+
+		public void Call(string methodName, params object[] args) { Invoke(methodName, args); }
+		public T Call<T>(string methodName, params object[] args) { return (T)(Invoke(methodName, args) ?? default(T)); }
+		public void CallStatic(string methodName, params object[] args) { Invoke(methodName, args); }
+		public T CallStatic<T>(string methodName, params object[] args) { return (T)(Invoke(methodName, args) ?? default(T)); }
 		public T GetStatic<T>(string fieldName) { return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(m_ClassName + "." + fieldName) : default(T); }
 		public void Dispose() { }
 	}

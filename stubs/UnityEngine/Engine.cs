@@ -69,7 +69,11 @@ namespace UnityEngine
 		public static void Reset(string persistentDataPath, string serverStatePath)
 		{
 			foreach (GameObject go in s_Objects.ToArray())
+			{
 				go.m_Destroyed = true;
+				foreach (Component c in go.m_Components)
+					c.m_Destroyed = true;
+			}
 			s_Objects.Clear();
 			s_Behaviours.Clear();
 			s_Invokes.Clear();
@@ -109,6 +113,13 @@ namespace UnityEngine
 				return LiveObjects().Where(g => g.activeInHierarchy).Cast<Object>();
 			return LiveObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.m_Components)
 				.Where(c => !c.m_Destroyed && type.IsInstanceOfType(c) && (!(c is Behaviour b) || b.m_Enabled)).Cast<Object>().ToList();
+		}
+
+		/// <summary>Makes an object a prefab asset: outside every scene, sent no messages, kept across loads, cloned by Instantiate.</summary>
+		public static GameObject Prefab(GameObject go)
+		{
+			go.m_IsAsset = true;
+			return go;
 		}
 
 		/// <summary>Holds back Awake/OnEnable while a scene or a clone is being put together.</summary>
@@ -359,7 +370,7 @@ namespace UnityEngine
 				if (pending.Count == 0)
 					break;
 				foreach (Behaviour b in pending)
-					if (b.m_OnEnabled && !b.m_Started)
+					if (b.m_OnEnabled && !b.m_Started && !Dying(b))
 					{
 						b.m_Started = true;
 						Message(b, "Start");
@@ -380,6 +391,15 @@ namespace UnityEngine
 			RunDestroys();
 			Input.EndFrame();
 			PlayerPrefs.Flush();
+		}
+
+		/// <summary>Destroyed at the end of this frame: such a behaviour is not started.</summary>
+		static bool Dying(Behaviour b)
+		{
+			foreach (KeyValuePair<Object, float> d in s_Destroys)
+				if (d.Value <= Time.time && (d.Key == (Object)b || d.Key is GameObject go && b.transform.IsChildOf(go.transform)))
+					return true;
+			return false;
 		}
 
 		static void RunPosted()

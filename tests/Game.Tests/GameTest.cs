@@ -23,10 +23,25 @@ namespace Game.Tests
 
 		protected GameTest()
 		{
+			Fresh();
+			Program.FramesPerCommand = 30;
+		}
+
+		void Fresh()
+		{
 			Engine.Reset(Path.Combine(m_Dir, "save"), Path.Combine(m_Dir, "server"));
 			foreach (KeyValuePair<FieldInfo, string> s in s_Statics)
 				s.Key.SetValue(null, s.Value == null ? null : Newtonsoft.Json.JsonConvert.DeserializeObject(s.Value, s.Key.FieldType));
-			Program.FramesPerCommand = 30;
+		}
+
+		/// <summary>Quits the game and starts it again on the same server folder, and the same save folder unless the game is installed afresh.</summary>
+		protected void Restart(bool freshInstall = false)
+		{
+			Engine.Run(Application.Quit);
+			if (freshInstall)
+				Directory.Delete(Path.Combine(m_Dir, "save"), true);
+			Fresh();
+			Boot();
 		}
 
 		static Dictionary<FieldInfo, string> Snapshot()
