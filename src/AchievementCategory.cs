@@ -18,4 +18,8 @@ public enum AchievementCategory
 	ShareScreenshoot,
 	BuyGoldFirstTime,
 	BuyKeyFirstTime,
+	UpgradeMainWeapon,
+	UpgradeArmor,
+	UpgradeSideWeapon,
+	UpgradeTurret,
 }

@@ -470,12 +470,12 @@ public class PlayerController : MonoBehaviour
     {
       case PickUpType.Coin:
         m_BattleManager.playerInfo.AddCoin(m_CointRatio);
-        AchievementControl.instance.ReportValueAchievement(AchievementCategory.CollectCoins, 1);
+        AchievementControl.instance.ReportValueAchievement(AchievementCategory.CollectCoins, 1, true);
         coinCollect += m_CointRatio;
         break;
       case PickUpType.Coin10:
         m_BattleManager.playerInfo.AddCoin(10 * m_CointRatio);
-        AchievementControl.instance.ReportValueAchievement(AchievementCategory.CollectCoins, 10);
+        AchievementControl.instance.ReportValueAchievement(AchievementCategory.CollectCoins, 10, true);
         coinCollect += 10 * m_CointRatio;
         break;
       case PickUpType.Magnet:
@@ -483,7 +483,7 @@ public class PlayerController : MonoBehaviour
         itemEffect[1].SetActive(true);
         CancelInvoke("StopMagnet");
         Invoke("StopMagnet", m_MagnetDuration);
-        AchievementControl.instance.ReportValueAchievement(AchievementCategory.CollectMagnet, 1);
+        AchievementControl.instance.ReportValueAchievement(AchievementCategory.CollectMagnet, 1, true);
         break;
       case PickUpType.ScoreX2:
         ProgressFulFactorScore(2);
@@ -501,12 +501,12 @@ public class PlayerController : MonoBehaviour
         AddHealth(m_Hp_Plus);
         txtMesh.text = "+" + m_Hp_Plus + "HP";
         itemEffect[3].SetActive(true);
-        AchievementControl.instance.ReportValueAchievement(AchievementCategory.CollectHP, 1);
+        AchievementControl.instance.ReportValueAchievement(AchievementCategory.CollectHP, 1, true);
         break;
       case PickUpType.Immortal:
         StartImmortalMode();
         txtMesh.text = "Nitro";
-        AchievementControl.instance.ReportValueAchievement(AchievementCategory.CollectBoostSpeed, 1);
+        AchievementControl.instance.ReportValueAchievement(AchievementCategory.CollectBoostSpeed, 1, true);
         break;
       case PickUpType.DoubleCoin:
         StartDoubleCoinMode();
@@ -517,7 +517,7 @@ public class PlayerController : MonoBehaviour
         m_IsDoubleShoot = true;
         CancelInvoke("StopTimeDoubleShoot");
         Invoke("StopTimeDoubleShoot", m_DoubleShotDuration);
-        AchievementControl.instance.ReportValueAchievement(AchievementCategory.CollectDoubleShoot, 1);
+        AchievementControl.instance.ReportValueAchievement(AchievementCategory.CollectDoubleShoot, 1, true);
         break;
       case PickUpType.MysteryToken:
         MysteryData.SaveCountMystery(MysteryData.GetCountMystery() + 1);
@@ -647,7 +647,7 @@ public class PlayerController : MonoBehaviour
 
   private void ProgressFulFactorScore(int Value_MulFactor)
   {
-    AchievementControl.instance.ReportValueAchievement(AchievementCategory.CollectMufactor, 1);
+    AchievementControl.instance.ReportValueAchievement(AchievementCategory.CollectMufactor, 1, true);
     MulFactor = Value_MulFactor;
     m_CurrentTimeUseScoreFactorPickUp = m_MultiFactorDuration;
     itemEffect[2].SetActive(true);

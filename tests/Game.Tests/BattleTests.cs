@@ -138,6 +138,7 @@ namespace Game.Tests
 			Assert.Equal(100 + Player.coinCollect, (int)Info.coin);
 			Assert.Equal((int)Info.coin, ObscuredPrefs.GetInt(Profile.KEY_COIN));
 			Assert.True(Info.itemScore >= 1);
+			Assert.Equal(Player.coinCollect, AchievementControl.instance.GetAchievementObject(AchievementCategory.CollectCoins).valueCheck);
 		}
 
 		[Fact]

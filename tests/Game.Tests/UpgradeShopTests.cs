@@ -54,6 +54,7 @@ namespace Game.Tests
 			Type("Upgrade.BtnBuy");
 			Assert.Equal(2, Car(0).main);
 			Assert.Equal(98100, (int)Wallet().coin);
+			Assert.Equal(1, AchievementControl.instance.GetAchievementObject(AchievementCategory.UpgradeMainWeapon).valueCheck);
 
 			Type("Upgrade.BtnTurrets");
 			Assert.Equal("15", Upgrade.Instance.Price.text);
