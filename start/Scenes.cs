@@ -130,7 +130,6 @@ namespace Start
 			menu.splashScreen = splash.gameObject;
 			menu.panelPickup = PickupPanel(scene, menu);
 			scene.Child<PanelCar>(menu, "PanelCar", false);
-			scene.Child<About>(menu, "About", false);
 			menu.daily = scene.Child<PanelTimeSpanDaily>(menu, "daily", false).gameObject;
 			CheckStarNotification stars = scene.Child<CheckStarNotification>(menu, "CheckStarNotification");
 			LuckyRotate lucky = scene.Child<LuckyRotate>(menu, "mystery", false);
@@ -143,7 +142,9 @@ namespace Start
 			Setting setting = scene.Child<Setting>(menu, "PanelSetting", false);
 			scene.Add<DeactiveObject>(setting.gameObject, false);
 			menu.PanelSetting = setting.gameObject;
-			menu.PanelAbout = scene.Child<Animator>(menu, "PanelAbout", false).gameObject;
+			About about = scene.Child<About>(menu, "PanelAbout", false);
+			about.myAnim = about.gameObject.AddComponent<Animator>();
+			menu.PanelAbout = about.gameObject;
 			WorldBossPanel worldBoss = scene.Child<WorldBossPanel>(menu, "worldBossPanel", false);
 			worldBoss.leaderboardPanel = scene.Child<WBLeaderBoardPanel>(worldBoss, "leaderboardPanel", false).gameObject;
 			worldBoss.rewardPanel = scene.Child<WBRewardPanel>(worldBoss, "rewardPanel", false).gameObject;

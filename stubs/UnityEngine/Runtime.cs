@@ -276,6 +276,7 @@ namespace UnityEngine
 		{
 			s_Held.Clear(); s_Down.Clear(); s_Up.Clear(); s_PendingDown.Clear(); s_PendingUp.Clear();
 			s_PointerHeld = s_PointerDown = s_PointerUp = s_PendingPress = s_PendingRelease = false;
+			s_Pointer = s_LastPointer = Vector3.zero;
 		}
 	}
 }
