@@ -6,68 +6,40 @@ namespace CodeStage.AntiCheat.Detectors
 {
 	public static class ObscuredCheatingDetector
 	{
-		static Action s_Callback;
+		static readonly Detection s_Detection = new Detection();
 
-		public static bool IsRunning => s_Callback != null;
-
-		public static void StartDetection(Action callback)
-		{
-			Watch.Hook();
-			s_Callback = callback;
-		}
-
-		// Plays a detected cheat: the running detection stops and its callback runs on the next frame.
-		public static bool ReportCheat()
-		{
-			var cb = s_Callback;
-			s_Callback = null;
-			if (cb == null)
-				return false;
-			Engine.Post(cb);
-			return true;
-		}
-
-		internal static void Clear() => s_Callback = null;
+		public static bool IsRunning => s_Detection.IsRunning;
+		public static void StartDetection(Action callback) => s_Detection.Start(callback);
+		public static bool ReportCheat() => s_Detection.Report();
 	}
 
 	public static class SpeedHackDetector
 	{
-		static Action s_Callback;
+		static readonly Detection s_Detection = new Detection();
 
-		public static bool IsRunning => s_Callback != null;
+		public static bool IsRunning => s_Detection.IsRunning;
+		public static void StartDetection(Action callback) => s_Detection.Start(callback);
+		public static bool ReportCheat() => s_Detection.Report();
+	}
 
-		public static void StartDetection(Action callback)
+	sealed class Detection
+	{
+		Action m_Callback;
+
+		public Detection() { Engine.Resetting += () => m_Callback = null; }
+
+		public bool IsRunning => m_Callback != null;
+		public void Start(Action callback) => m_Callback = callback;
+
+		// Plays a detected cheat: the running detection stops and its callback runs on the next frame.
+		public bool Report()
 		{
-			Watch.Hook();
-			s_Callback = callback;
-		}
-
-		// Plays a detected speed hack: the running detection stops and its callback runs on the next frame.
-		public static bool ReportCheat()
-		{
-			var cb = s_Callback;
-			s_Callback = null;
+			Action cb = m_Callback;
+			m_Callback = null;
 			if (cb == null)
 				return false;
 			Engine.Post(cb);
 			return true;
-		}
-
-		internal static void Clear() => s_Callback = null;
-	}
-
-	static class Watch
-	{
-		internal static void Hook()
-		{
-			Engine.Resetting -= Clear;
-			Engine.Resetting += Clear;
-		}
-
-		static void Clear()
-		{
-			ObscuredCheatingDetector.Clear();
-			SpeedHackDetector.Clear();
 		}
 	}
 }
