@@ -134,28 +134,24 @@ namespace DG.Tweening
 
 		public static Tweener DOFade(this SpriteRenderer target, float endValue, float duration)
 		{
-			return new Tweener(target, duration, tw =>
-			{
-				float from = target.color.a;
-				return t =>
-				{
-					var c = target.color;
-					c.a = from + (endValue - from) * t;
-					target.color = c;
-				};
-			});
+			return Fade(target, () => target.color, c => target.color = c, endValue, duration);
 		}
 
 		public static Tweener DOFade(this RawImage target, float endValue, float duration)
 		{
+			return Fade(target, () => target.color, c => target.color = c, endValue, duration);
+		}
+
+		static Tweener Fade(UnityEngine.Object target, Func<Color> get, Action<Color> set, float endValue, float duration)
+		{
 			return new Tweener(target, duration, tw =>
 			{
-				float from = target.color.a;
+				float from = get().a;
 				return t =>
 				{
-					var c = target.color;
+					Color c = get();
 					c.a = from + (endValue - from) * t;
-					target.color = c;
+					set(c);
 				};
 			});
 		}
