@@ -107,12 +107,15 @@ Each command is followed by " + "30 frames.";
 			if (dot <= 0)
 				throw new ArgumentException("Unknown command '" + target + "'. Type 'help'.");
 			string member = target.Substring(dot + 1);
-			const BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.FlattenHierarchy;
+			BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.FlattenHierarchy;
 			// An object's name in place of the class picks that object's component (one of several alike), else the object.
 			GameObject named = Host.GameType(target.Substring(0, dot)) == null ? Named(target.Substring(0, dot)) : null;
 			MonoBehaviour own = named ? named.GetComponents<MonoBehaviour>().FirstOrDefault(c => c.GetType().GetMember(member, flags).Length > 0) : null;
 			Type type = own ? own.GetType() : named ? typeof(GameObject) : Host.GameType(target.Substring(0, dot)) ?? throw new ArgumentException("No class " + target.Substring(0, dot));
 			object instance = own ? own : named ? named : Host.Live(type);
+			// Past the game's own classes only public members are typed: the stand-ins' test switches stay out of reach.
+			if (type.Assembly != typeof(MainMenu).Assembly)
+				flags &= ~BindingFlags.NonPublic;
 			MethodInfo method = type.GetMethods(flags).Where(m => m.Name == member && Fits(m, args.Length)).OrderBy(m => m.GetParameters().Length).FirstOrDefault();
 			if (method == null)
 			{

@@ -128,7 +128,7 @@ namespace UnityEngine.Purchasing
 		/// Stand-in only, for tests: the next purchase of this product id is paid for. Each call pays
 		/// for one purchase. Nothing else marks a product paid.
 		/// </summary>
-		public static void MarkPaid(string productId)
+		internal static void MarkPaid(string productId)
 		{
 			s_Paid.TryGetValue(productId, out int n);
 			s_Paid[productId] = n + 1;
