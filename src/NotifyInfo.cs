@@ -138,6 +138,8 @@ public class NotifyInfo : MonoBehaviour
     void Show()
     {
         notificationObject.SetActive(true);
+        // A close (EffectPanel) turns off the popup's holder, so it is turned back on.
+        notificationObject.transform.parent.gameObject.SetActive(true);
         // Guarded because this can be called before a sound manager exists; the quit buttons have
         // no such guard.
         if (SoundManager.Instance)

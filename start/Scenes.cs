@@ -68,8 +68,18 @@ namespace Start
 		static T ShopPanel<T>(SceneBuilder scene, Component parent, string name) where T : Component
 		{
 			T shop = scene.Child<T>(scene.Child<Transform>(parent, name, false), typeof(T).Name);
-			scene.Add<EffectPanel>(shop.gameObject);
+			Fades(scene, shop.gameObject);
 			return shop;
+		}
+
+		/// <summary>A panel's fade (EffectPanel) and its clips: FadeIn brings it to full size as it opens, FadeOut to nothing.</summary>
+		static void Fades(SceneBuilder scene, GameObject panel)
+		{
+			scene.Add<EffectPanel>(panel, panel.activeSelf);
+			Animator clips = panel.AddComponent<Animator>();
+			clips.EntryState = "FadeIn";
+			clips.Clips["FadeIn"] = () => panel.transform.localScale = Vector3.one;
+			clips.Clips["FadeOut"] = () => panel.transform.localScale = Vector3.zero;
 		}
 
 		/// <summary>The closed pickup shop: its panel (a UIPanel whose animator closes it), the shop under it, the price on its button.</summary>
@@ -140,11 +150,13 @@ namespace Start
 			scene.Child<ButtonCardCollection>(menu, "ButtonCardCollection");
 			scene.Active(typeof(Card), typeof(LottoNumber));
 			Setting setting = scene.Child<Setting>(menu, "PanelSetting", false);
-			scene.Add<DeactiveObject>(setting.gameObject, false);
 			menu.PanelSetting = setting.gameObject;
 			About about = scene.Child<About>(menu, "PanelAbout", false);
 			about.myAnim = about.gameObject.AddComponent<Animator>();
 			menu.PanelAbout = about.gameObject;
+			menu.panelAchievement = scene.Child<PanelAchievement>(menu, "panelAchievement", false);
+			foreach (GameObject panel in new[] { menu.PanelSetting, menu.PanelAbout, menu.mystery, menu.daily, menu.panelAchievement.gameObject })
+				scene.Add<DeactiveObject>(panel, false);
 			WorldBossPanel worldBoss = scene.Child<WorldBossPanel>(menu, "worldBossPanel", false);
 			worldBoss.leaderboardPanel = scene.Child<WBLeaderBoardPanel>(worldBoss, "leaderboardPanel", false).gameObject;
 			worldBoss.rewardPanel = scene.Child<WBRewardPanel>(worldBoss, "rewardPanel", false).gameObject;
@@ -157,6 +169,23 @@ namespace Start
 			notify.crossPromotionItem.transform.SetParent(notify.panelCrossPromotion.transform, false);
 			notify.panelCrossPromotion.SetActive(false);
 			notify.panelQuitGame.SetActive(false);
+			notify.notificationObject.transform.SetParent(scene.Child<Transform>(notify, "notice"), false);
+			notify.TxtDescription.transform.SetParent(notify.notificationObject.transform, false);
+			notify.notificationObject.SetActive(false);
+			Fades(scene, notify.notificationObject);
+			PanelEvent panelEvent = scene.Get<PanelEvent>();
+			foreach (GameObject slot in panelEvent.itemRewardEvent.itemReward)
+			{
+				foreach (string part in new[] { "ImageIcon", "ImageIconMask", "ImageBgMask" })
+					scene.Child<UnityEngine.UI.Image>(slot.transform, part);
+				scene.Child<UnityEngine.UI.Text>(slot.transform, "txtReward");
+			}
+			PanelNetWorth netWorth = scene.Get<PanelNetWorth>();
+			foreach ((GameObject box, UnityEngine.UI.Text text) in new[] { (leaderBoard.chatbox, leaderBoard.chatboxText), (panelEvent.chatbox, panelEvent.chatboxText), (netWorth.chatbox, netWorth.chatboxText) })
+				text.transform.SetParent(box.transform, false);
+			BossInfoPanel info = worldBoss.bossInfo;
+			foreach (Component part in new Component[] { info.bossName, info.bossIcon, info.healBar, info.hpPercent, info.heal, info.playerName, info.playerPresent, worldBoss.timeBoss, worldBoss.timeUntilNewBoss, worldBoss.leaderBoardGroup.transform })
+				part.transform.SetParent(worldBoss.mainPanel.transform, false);
 			SettingControls(setting);
 			BackKey(scene, (menu.PanelAbout, State.PanelAbout), (menu.PanelSetting, State.PanelSetting));
 			menu.PanelMainMenu.SetActive(false);
@@ -204,7 +233,7 @@ namespace Start
 			enemies.deleteCar.AddComponent<BoxCollider2D>().isTrigger = true;
 			enemies.deleteCar.SetActive(false);
 			Destroyer destroyer = scene.Add<Destroyer>();
-			destroyer.transform.position = new Vector3(0f, -8f, 0f);
+			destroyer.transform.position = new Vector3(0f, -13f, 0f);
 			BoxCollider2D bottom = destroyer.gameObject.AddComponent<BoxCollider2D>();
 			bottom.size = new Vector2(12f, 1f);
 			bottom.isTrigger = true;
@@ -269,6 +298,7 @@ namespace Start
 			CarParts(userCar.carGroup);
 			enemies.chopper = Pools.Runtime(enemies.chopper);
 			enemies.boss = Pools.Runtime(enemies.boss);
+			game.cinematicWarning.gameObject.AddComponent<Animator>();
 			gameOver.panelRateGame.SetActive(false);
 			foreach (InfoFastItem item in fastItems.listFastItem)
 				item.objTickBuy.SetActive(false);

@@ -156,6 +156,9 @@ namespace UnityEngine
 		[NonSerialized] readonly Dictionary<string, object> m_Parameters = new Dictionary<string, object>();
 		[NonSerialized] public readonly List<string> Calls = new List<string>();
 		[NonSerialized] string m_State = string.Empty;
+		/// <summary>What each clip leaves its object as when it has played, by state; the entry state plays on enable.</summary>
+		[NonSerialized] public readonly Dictionary<string, Action> Clips = new Dictionary<string, Action>();
+		[NonSerialized] public string EntryState;
 		public float speed = 1f;
 		public AnimatorUpdateMode updateMode;
 		public AnimatorCullingMode cullingMode;
@@ -167,7 +170,14 @@ namespace UnityEngine
 
 		public void Play(string stateName) { Play(stateName, -1, 0f); }
 		public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
-		public void Play(string stateName, int layer, float normalizedTime) { m_State = stateName; Record("Play " + stateName); }
+		public void Play(string stateName, int layer, float normalizedTime)
+		{
+			m_State = stateName;
+			Record("Play " + stateName);
+			if (Clips.TryGetValue(stateName, out Action end))
+				end();
+		}
+		void OnEnable() { if (EntryState != null) Play(EntryState); }
 		public void CrossFade(string stateName, float transitionDuration) { Play(stateName); }
 		public void SetTrigger(string name) { m_Parameters[name] = true; Record("SetTrigger " + name); }
 		public void ResetTrigger(string name) { m_Parameters[name] = false; Record("ResetTrigger " + name); }

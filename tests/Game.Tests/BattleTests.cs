@@ -156,6 +156,13 @@ namespace Game.Tests
 			}
 			Assert.True(train && hazard);
 			Assert.True(EnemyGenerator.Instance.existTrainLeft || EnemyGenerator.Instance.existTrainRight);
+			for (int tries = 0; Active(PoolObject.PlaneBullet) == 0 && tries < 5; tries++)
+			{
+				RunUntil(() => Active(PoolObject.PlaneBullet) > 0 || Player.isDeath, 900);
+				ReviveIfDead();
+			}
+			float health = Player.CurrentPercentHealth;
+			RunUntil(() => Player.CurrentPercentHealth < health, 150);
 
 			Type("EnemyGenerator.SpawnChopperEnemies");
 			Chopper chopper = EnemyGenerator.Instance.chopper.GetComponent<Chopper>();

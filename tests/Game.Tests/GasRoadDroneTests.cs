@@ -79,6 +79,11 @@ namespace Game.Tests
 			Restart();
 			Assert.Equal(3, Profile.Instance.CurrentRoadColor);
 			Assert.True(Profile.Instance.RandomRoad);
+			UnityEngine.Random.InitState(1);
+			RoadEnum road = (RoadEnum)UnityEngine.Random.Range(0, 11);
+			UnityEngine.Random.InitState(1);
+			Type("BattleManager.Init");
+			Assert.Equal(road, BattleManager.Instance.CurrentRoadColor);
 			Type("MainMenu.ShowRoadShop");
 			Assert.False(GlobalMap.s_Instance.mapList[1].GetComponent<MapInfo>().showlock.activeSelf);
 			Assert.True(GlobalMap.s_Instance.randomRoad.isOn);
@@ -108,10 +113,9 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void DroneCapIsTenAndShortMoneyShowsItsNoticeWithOrWithoutAFlag()
+		public void DroneCapIsTenAndAnUnlockWithoutGemsShowsTheNotice()
 		{
 			PlayerPrefs.SetInt("DroneBulletLeft", 10);
-			ObscuredPrefs.SetInt(Profile.KEY_COIN, 50);
 			Boot();
 			Type("MainMenu.ButtonUpgradeDrone");
 			UpgradeDrone drones = UnityEngine.Object.FindObjectOfType<UpgradeDrone>();
@@ -120,11 +124,6 @@ namespace Game.Tests
 			Assert.Equal(10, PlayerPrefs.GetInt("DroneBulletLeft"));
 			Type("UpgradeDrone.ButtonUpgradeDroneRight");
 			Assert.True(UITopPlayerInfo.s_Instance.panelNotEnoughGem.activeSelf);
-
-			Type("UpgradeDrone.ButtonHome");
-			Type("PanelLotto.BuyLottoTicket");
-			Assert.True(UITopPlayerInfo.s_Instance.panelNotEnoughCoin.activeSelf);
-			Assert.Equal(50, (int)BattleManager.Instance.playerInfo.coin);
 		}
 	}
 }

@@ -98,6 +98,10 @@ namespace Game.Tests
 		public void BackKeyClosesTheOpenPanelOrLeavesTheSceneAndOnTheMenuAsksToQuit()
 		{
 			Boot();
+			Type("MainMenu.ShowAbout");
+			Type("MainMenu.CloseAbout");
+			Type("PanelAbout.Deactive");
+			Assert.False(MainMenu.Instance.PanelAbout.activeSelf);
 			Type("MainMenu.ShowSetting");
 			Type("key Escape");
 			Assert.Equal("SetBool state False", Setting.Instance.myAnim.Calls.Last());

@@ -3,7 +3,9 @@ using System.IO;
 using System.Linq;
 using Plugin;
 using PlayFab;
+using Start;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -20,6 +22,13 @@ namespace Game.Tests
 			Type("text inputCode " + code);
 			Type("PanelRedeemCode.Save");
 			Type("frames 60");
+		}
+
+		/// <summary>A row of the event's ranking-prize table: its medal or its ranks, then each reward it shows.</summary>
+		static string PrizeRow(ItemRewardEvent row)
+		{
+			string rank = row.imgRaking.gameObject.activeSelf ? row.imgRaking.sprite.name : row.txtIndexRaking.text;
+			return string.Join(" ", row.itemReward.Where(s => s.activeSelf).Select(s => s.transform.Find("txtReward").GetComponent<Text>().text).Prepend(rank));
 		}
 
 		/// <summary>The names and scores a list shows, top first.</summary>
@@ -57,11 +66,12 @@ namespace Game.Tests
 			PlayFabServerStandIn.AddPlayer("Slowpoke", new Dictionary<string, int> { { "Highscore", 50 }, { "Networth", 50 } });
 			Boot();
 			Engine.Run(() => Wallet.SetHighScore(300));
-			Redeem("WELCOME");
+			Type("PlayerInfo.AddCoin 100");
 			Assert.Equal(300, PlayFabServerStandIn.GetStatistic(PlayFabServerStandIn.LoggedInPlayFabId, "Highscore"));
 
 			Type("MainMenu.ButtonShowLeaderboard");
 			Type("LeaderBoard.SwitchTab 0");
+			Assert.DoesNotContain(LeaderBoard.s_Instance.chatboxText.text, Program.Screen());
 			string me = PlayFabsControl.s_Instance.currentPlayer.Name;
 			Assert.Equal(new[] { "1 RoadKing 900", "2 " + me + " 300", "3 Slowpoke 50" }, Rows(LeaderBoard.s_Instance.tabContent[0].content));
 
@@ -141,6 +151,8 @@ namespace Game.Tests
 			Assert.Equal(new[] { 1, 0, 0, 0, 0 }, EventController.s_MissionList[(int)MissionType.KillEnemy].gotReward);
 			int coin = Wallet.coin;
 			Type("PanelEvent.Show");
+			Assert.Equal(new[] { "medal_gold 100 1", "medal_silver 60 2", "medal_bronze 40 5000", "4-10 20 3", "11-100 3000 2", "101-500 1500 2", "500+ 500" },
+				Object.FindObjectsOfType<ItemRewardEvent>().Select(PrizeRow));
 			Type("PanelEvent.SwitchTab 1");
 			Type("PanelEvent.OpenGift ItemLeaderBoard(Clone)#0");
 			Type("frames 60");

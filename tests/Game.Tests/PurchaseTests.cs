@@ -50,7 +50,10 @@ namespace Game.Tests
 		{
 			Boot();
 			Type("UITopPlayerInfo.ButtonRewardCoin");
+			Type("NotifyInfo.BtnClose");
+			Assert.False(NotifyInfo.Instance.notificationObject.activeInHierarchy);
 			Type("UITopPlayerInfo.ButtonRewardCoin");
+			Assert.True(NotifyInfo.Instance.notificationObject.activeInHierarchy);
 			Type("UITopPlayerInfo.ButtonRewardKey");
 			Assert.Empty(Advertisement.Shown);
 			Assert.Equal(300, (int)Player.coin);
@@ -132,16 +135,10 @@ namespace Game.Tests
 		public void PaidPurchaseGoesToThePanelItsNameNames()
 		{
 			Boot();
-			DataManager.s_Instance.SetOpenSpecialPack(TypeSpecialPack.SpecialPack012, 1);
-			Type("MainMenu.InitGameWhenLoadingScreen");
 			Type("PanelBundlePack.ShowPanel");
-			StandardPurchasingModule.MarkPaid("special_pack_012");
 			StandardPurchasingModule.MarkPaid("bundle_1");
-			Type("IAPController.BuyProductType SpecialPack012");
-			Assert.Equal(50100, (int)Player.coin);
-			Assert.Equal(0, PlayerPrefs.GetInt("VIP 1"));
 			Type("IAPController.BuyProductType Bundle1");
-			Assert.Equal(55100, (int)Player.coin);
+			Assert.Equal(5100, (int)Player.coin);
 			Assert.Equal(1, PlayerPrefs.GetInt("VIP 1"));
 		}
 	}

@@ -55,6 +55,9 @@ namespace Game.Tests
 			Type("MainMenu.ButtonDaily");
 			Assert.Equal(200, (int)Wallet.coin);
 			Assert.False(badge.activeSelf);
+			Type("PanelTimeSpanDaily.ButtonBack");
+			Type("daily.Deactive");
+			Assert.False(MainMenu.Instance.daily.activeSelf);
 
 			Restart();
 			Type("frames 31");
@@ -102,6 +105,9 @@ namespace Game.Tests
 			Assert.True(FindObject<LuckyRotate>().btnRotate.activeSelf);
 			string won = Belongings();
 			Assert.NotEqual(before, won);
+			Type("LuckyRotate.ButtonBackMenu");
+			Type("mystery.Deactive");
+			Assert.False(MainMenu.Instance.mystery.activeSelf);
 
 			Restart();
 			Assert.Equal(0, MysteryData.GetCountMystery());
@@ -195,6 +201,9 @@ namespace Game.Tests
 			Social.LoadAchievements(list => reported = list);
 			Type("frames 1");
 			Assert.Equal(30, reported.Single(a => a.id == "achievement_LottoPlay").percentCompleted);
+			Type("PanelAchievement.ButtonBack");
+			Type("panelAchievement.Deactive");
+			Assert.False(MainMenu.Instance.panelAchievement.gameObject.activeSelf);
 
 			Restart();
 			Assert.Equal(2, (int)Wallet.gem);

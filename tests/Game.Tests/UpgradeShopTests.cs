@@ -192,6 +192,10 @@ namespace Game.Tests
 			Assert.Equal(2, Car(0).currentColor);
 			Assert.Equal(2, BackedUpCar(0).currentColor);
 			Assert.Contains(2, JsonUtility.FromJson<CarColorJson>((string)Backup("carData")["colors"]).unlockColor);
+			Type("ColorShop.ClosePanel");
+			Assert.False(Upgrade.Instance.panelPaintShop.activeSelf);
+			Type("key Escape");
+			Assert.True(Host.InMainMenu());
 
 			Restart();
 			Assert.True(CarModel.s_CarColorUnlock[2]);

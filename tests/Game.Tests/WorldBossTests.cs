@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Firebase.Database;
+using Start;
 using UnityEngine;
 using Xunit;
 
@@ -29,7 +30,9 @@ namespace Game.Tests
 			Type("MainMenu.ButtonPlayWorldBoss");
 			Type("CarShowMainMenu.EventEndHideCar");
 			Type("InGameManager.HideTutorialPlay");
-			Type("frames 150");
+			Type("CinematicBossWarning.InitBoss");
+			Type("CinematicBossWarning.TriggerHide");
+			Type("frames 90");
 			Type("BossTank.StopAnimation");
 		}
 
@@ -171,6 +174,7 @@ namespace Game.Tests
 			Boss.Child("LISTUSERS/zed").SetRawJsonValueAsync("{\"id\":\"zed\",\"name\":\"Zed\",\"totalDamageDealed\":20000,\"totalPercentDamagedDealed\":0.2}");
 			OpenPanel();
 			Type("WorldBossPanel.ShowLeaderboard");
+			Assert.DoesNotContain(Panel.bossInfo.heal.text, Program.Screen());
 			Assert.Equal(new[] { "Zed 20.00%", "Rival 5.00%" }, Rows(Panel.leaderboardPanel.GetComponent<WBLeaderBoardPanel>().leaderBoardGroup));
 		}
 	}
