@@ -24,6 +24,7 @@ public class WorldBossController : SingletonSingle<WorldBossController>
     public long HealBossRemain { get; private set; }
     public long BossTotalHeal { get; private set; }
     public int CurrentBoss { get; private set; }
+    public Boss BossReward { get; private set; }
 
     public const string URL_DATABASE = "https://world-boss-db.example/";
     public const string URL_TIME = "https://script.googleusercontent.com/macros/echo?user_content_key=YOUR_USER_CONTENT_KEY&lib=YOUR_LIBRARY_ID";
@@ -133,7 +134,8 @@ public class WorldBossController : SingletonSingle<WorldBossController>
         {
             bossReward = (Boss)CurrentBoss;
         }
-        yield return StartCoroutine(GetUserOnBoss(bossReward, userRewardEndEvent));
+        BossReward = bossReward;
+        yield return StartCoroutine(GetUserOnBoss(bossReward));
         yield return new WaitUntil(() => stackLoading.Count == 0 );
 
 
@@ -152,7 +154,7 @@ public class WorldBossController : SingletonSingle<WorldBossController>
         }
         else if (lstBossSave != null && lstBossSave.Count != 0 && !lstBossSave.Contains((Boss)CurrentBoss))
         {
-            if (!userRewardEndEvent.isRewardBoss && SingletonSingle<WorldBossController>.s_Instance.currentUser.totalDamageDealed > 0)
+            if (!userRewardEndEvent.isRewardBoss && userRewardEndEvent.totalDamageDealed > 0)
             {
                 MainMenu.Instance.worldBossPanel.btnClaim.gameObject.SetActive(true);
                 yield return StartCoroutine(GetListUser(bossReward, userListReward));
@@ -469,7 +471,7 @@ public class WorldBossController : SingletonSingle<WorldBossController>
 
     }
 
-    public IEnumerator GetUserOnBoss(Boss bossData, UserDamagedData userData)
+    public IEnumerator GetUserOnBoss(Boss bossData)
     {
 
         yield return new WaitUntil(() => initDataBoss);
@@ -495,7 +497,7 @@ public class WorldBossController : SingletonSingle<WorldBossController>
                 }
                 try
                 {
-                    userData = JsonUtility.FromJson<UserDamagedData>(userSnapshot.GetRawJsonValue().ToString());
+                    userRewardEndEvent = JsonUtility.FromJson<UserDamagedData>(userSnapshot.GetRawJsonValue().ToString());
                     stackLoading.Pop();
                 }
                 catch (System.Exception ex)
@@ -687,7 +689,7 @@ public class WorldBossController : SingletonSingle<WorldBossController>
                 if (!userRewardEndEvent.isRewardBoss)
                 {
                     userRewardEndEvent.isRewardBoss = true;
-                    SubmitUpdateCurrentUser(CurrentBoss, userRewardEndEvent);
+                    SubmitUpdateCurrentUser((int)BossReward, userRewardEndEvent);
                     int index = GetReward(i + 1);
                     return GetRewardItem(rewards[index]);
                 }
@@ -732,7 +734,7 @@ public class WorldBossController : SingletonSingle<WorldBossController>
 
     private void SubmitReward(int rewardIndex)
     {
-        database.Child(BOSS_NODE).Child(((Boss)CurrentBoss).ToString()).Child(LIST_USERS).Child(userID).Child(IS_REWARD_BOSS).SetValueAsync(true);
+        database.Child(BOSS_NODE).Child(BossReward.ToString()).Child(LIST_USERS).Child(userID).Child(IS_REWARD_BOSS).SetValueAsync(true);
     }
 
     public List<RewardGiveUI> GetRewardItem(RewardConstruct rewardGive)

@@ -680,7 +680,7 @@ public class WorldBossPanel : MonoBehaviour
         // The last-hit reward is added only when the last hit belongs to this user.
         if (worldBossController.LastHitReward == worldBossController.userID)
         {
-            worldBossController.SubmitUpdateCurrentUser(worldBossController.CurrentBoss, worldBossController.userRewardEndEvent);
+            worldBossController.SubmitUpdateCurrentUser((int)worldBossController.BossReward, worldBossController.userRewardEndEvent);
             lstrewardGiveLastHit = worldBossController.GetRewardItem(worldBossController.rewardConstructLastHit);
         }
 

@@ -165,6 +165,30 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void WhenTheNextBossComesTheLastBossRankRewardIsClaimedOnce()
+		{
+			Boot();
+			OpenPanel();
+			Fight();
+			Type("frames 450");
+			Type("GameOver.BtnDone");
+			FirebaseDatabase.DefaultInstance.RootReference.Child("BOSS/BOSS_DATA/currentBoss").SetValueAsync(1);
+			FirebaseDatabase.DefaultInstance.RootReference.Child("BOSS/Boss2").SetRawJsonValueAsync("{\"name\":\"Mech\",\"totalHeal\":100000,\"currentHeal\":100000,\"damage\":20}");
+			Restart();
+			OpenPanel();
+			Assert.True(Panel.btnClaim.activeSelf);
+			int gem = Player.gem, coin = Player.coin;
+			// Second to the Rival's 5000 damage.
+			Type("WorldBossPanel.ButtonClaim");
+			Assert.Equal(gem + 40, (int)Player.gem);
+			Assert.Equal(coin + 4000, (int)Player.coin);
+			Assert.Equal(true, Boss.Child("LISTUSERS/player@localhost/isRewardBoss").GetValueAsync().Result.Value);
+
+			OpenPanel();
+			Assert.False(Panel.btnClaim.activeSelf);
+		}
+
+		[Fact]
 		public void LeaderboardListsPlayersByDamage()
 		{
 			Boot();
