@@ -105,7 +105,7 @@ public class PickupUpgrade : MonoBehaviour
 			BtUpgrade.gameObject.SetActive (true);
 		}
 
-		BtUpgrade.GetComponentInChildren<Text> ().text = m_PriceItem_Current.ToString ();
+		BtUpgrade.GetComponentInChildren<Text> (true).text = m_PriceItem_Current.ToString ();
 	}
 
 	public void Event_Button_Upgrade()

@@ -244,6 +244,22 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheLastPickupLevelIsBoughtAndBackedUp()
+		{
+			ObscuredPrefs.SetInt(Profile.KEY_ITEM_NAME[1], 9);
+			Boot();
+			Type("PlayerInfo.AddCoin 100000");
+			Type("MainMenu.ButtonUpgradePickup");
+			Type("PickupUpgrade.ChooseItem 1");
+			Type("PickupUpgrade.Event_Button_Upgrade");
+			Assert.Equal(10, Wallet().levelItems[ItemEnum.Magnet]);
+			Assert.False(PickupUpgrade.Instance.BtUpgrade.gameObject.activeSelf);
+			Assert.Equal(10, (int)Backup("pickup")["levels"][1]);
+			Assert.Equal((int)Wallet().coin, (int)Backup("currency")["coin"]);
+			Type("PickupUpgrade.ChooseItem 1");
+		}
+
+		[Fact]
 		public void AnExtraItemIsBoughtForGoodWithGems()
 		{
 			Boot();
