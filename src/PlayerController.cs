@@ -204,6 +204,9 @@ public class PlayerController : MonoBehaviour
     m_EnemyGenerator.totalEnemyDestroy = 0;
     m_EnemyGenerator.totalBossDestroy = 0;
     m_EnemyGenerator.totalTrainDestroy = 0;
+    coinCollect = 0;
+    gemCollect = 0;
+    totalUseBooster = 0;
 
     InitLimitMove();
     isDeath = false;
@@ -1369,13 +1372,8 @@ public class PlayerController : MonoBehaviour
     m_HalfSizePlayer = GetComponent<BoxCollider2D>().bounds.size * 0.5f;
     checkUseBooster = false;
 
-    // Init runs between the resets above and the counter clears below. Init needs the cleared
-    // score and flags and does not touch these counters.
+    // Init runs after the resets above: it needs the cleared score and flags.
     Init();
-
-    coinCollect = 0;
-    gemCollect = 0;
-    totalUseBooster = 0;
   }
 
   private void CheckDistancePlusRocket()

@@ -278,8 +278,11 @@ namespace Game.Tests
 			Type("frames 30");
 			Assert.True(Info.score > score);
 
+			Player.coinCollect = 22;
+			Player.gemCollect = Player.totalUseBooster = 1;
 			Type("InGameManager.ShowGamePause");
 			Type("GamePause.BtnRestart");
+			Assert.Equal(new[] { 0, 0, 0 }, new[] { Player.coinCollect, Player.gemCollect, Player.totalUseBooster });
 			Assert.Equal(1f, Time.timeScale);
 			Assert.Equal(0f, Info.score);
 			Assert.True(InGameManager.Instance.Tutorial.activeSelf);
