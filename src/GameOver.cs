@@ -24,7 +24,7 @@ public class GameOver : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The run's score is the one the HUD shows: kill score plus distance plus kills. Experience grows by one per kill.
+	/// The run's score is the one the HUD shows: kill score plus distance plus kills. Experience grows by one per kill, two with Double EXP.
 	/// </summary>
 	void OnEnable()
 	{
@@ -66,7 +66,7 @@ public class GameOver : MonoBehaviour
 		txtEnemyKilled.text = enemyKilled.ToString();
 
 		levelBar.Init();
-		int exp = playerInfo.experience + enemyKilled;
+		int exp = playerInfo.experience + (ExtraItemController.s_ExtraItemList[0].isBought ? 2 : 1) * enemyKilled;
 		playerInfo.experience = exp;
 		Profile.Instance.SaveExperience(exp);
 		levelBar.SetNewExp(exp);

@@ -27,6 +27,8 @@ public class LevelBar : MonoBehaviour
 
 	public void SetNewExp(int exp)
 	{
+		for (int level = lastLevel + 1; level <= GetLevelByExp(exp); ++level)
+			Reward(level);
 		StartCoroutine(SetLevelByExp(exp));
 	}
 
@@ -103,8 +105,8 @@ public class LevelBar : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Fills the bar to full once per level gained and rewards each level before showing the
-	/// progress inside the new level.
+	/// Fills the bar to full once per level gained, then shows the progress inside the new level.
+	/// The levels' rewards are paid by SetNewExp.
 	/// </summary>
 	private IEnumerator SetLevelByExp(int exp)
 	{
@@ -116,7 +118,6 @@ public class LevelBar : MonoBehaviour
 			yield return StartCoroutine(SetBarFill(currentProgress, nextProgress));
 			textLevel.text = (currentLevel + 1).ToString();
 			SoundManager.Instance.PlayOnShoot(SoundType.CoinGold);
-			Reward(currentLevel+1);
 			currentProgress = 0f;
 		}
 

@@ -245,6 +245,31 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void DoubleExpDoublesTheExperienceOfTheRun()
+		{
+			ObscuredPrefs.SetString("ExtraItem", "{\"extraItemList\":[{\"type\":0,\"isBought\":true}]}");
+			EnterRun();
+			Info.enemyKilled = 4;
+			SaveMe.Index = 11;
+			Type("InGameManager.Show_Save_Me");
+			Assert.Equal(8, ObscuredPrefs.GetInt(Profile.KEY_EXPERIENCE));
+		}
+
+		[Fact]
+		public void EveryLevelGainedPaysItsRewardWhenDoneIsPressedAtOnce()
+		{
+			EnterRun();
+			Info.enemyKilled = 30;
+			SaveMe.Index = 11;
+			Type("InGameManager.Show_Save_Me");
+			Type("GameOver.BtnDone");
+			RunUntil(() => Start.Host.InMainMenu(), 300);
+			Type("frames 150");
+			// Levels 1 and 2 give 150 coins each.
+			Assert.Equal(100 + 150 + 150, (int)Info.coin);
+		}
+
+		[Fact]
 		public void AScoreBelowTheBestLeavesTheHighScoreAlone()
 		{
 			ObscuredPrefs.SetInt(Profile.KEY_HIGHSCORE, 1000000);
