@@ -252,6 +252,31 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void DoubleExpDoublesTheExperienceOfTheRun()
+		{
+			ObscuredPrefs.SetString("ExtraItem", "{\"extraItemList\":[{\"type\":0,\"isBought\":true}]}");
+			EnterRun();
+			Info.enemyKilled = 4;
+			SaveMe.Index = 11;
+			Type("InGameManager.Show_Save_Me");
+			Assert.Equal(8, ObscuredPrefs.GetInt(Profile.KEY_EXPERIENCE));
+		}
+
+		[Fact]
+		public void EveryLevelGainedPaysItsRewardWhenDoneIsPressedAtOnce()
+		{
+			EnterRun();
+			Info.enemyKilled = 30;
+			SaveMe.Index = 11;
+			Type("InGameManager.Show_Save_Me");
+			Type("GameOver.BtnDone");
+			RunUntil(() => Start.Host.InMainMenu(), 300);
+			Type("frames 150");
+			// Levels 1 and 2 give 150 coins each.
+			Assert.Equal(100 + 150 + 150, (int)Info.coin);
+		}
+
+		[Fact]
 		public void AScoreBelowTheBestLeavesTheHighScoreAlone()
 		{
 			ObscuredPrefs.SetInt(Profile.KEY_HIGHSCORE, 1000000);
@@ -285,8 +310,11 @@ namespace Game.Tests
 			Type("frames 30");
 			Assert.True(Info.score > score);
 
+			Player.coinCollect = 22;
+			Player.gemCollect = Player.totalUseBooster = 1;
 			Type("InGameManager.ShowGamePause");
 			Type("GamePause.BtnRestart");
+			Assert.Equal(new[] { 0, 0, 0 }, new[] { Player.coinCollect, Player.gemCollect, Player.totalUseBooster });
 			Assert.Equal(1f, Time.timeScale);
 			Assert.Equal(0f, Info.score);
 			Assert.True(InGameManager.Instance.Tutorial.activeSelf);
