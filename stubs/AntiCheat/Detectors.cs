@@ -8,16 +8,13 @@ namespace CodeStage.AntiCheat.Detectors
 	{
 		static readonly Detection s_Detection = new Detection();
 
-		public static bool IsRunning => s_Detection.IsRunning;
 		public static void StartDetection(Action callback) => s_Detection.Start(callback);
-		public static bool ReportCheat() => s_Detection.Report();
 	}
 
 	public static class SpeedHackDetector
 	{
 		static readonly Detection s_Detection = new Detection();
 
-		public static bool IsRunning => s_Detection.IsRunning;
 		public static void StartDetection(Action callback) => s_Detection.Start(callback);
 		public static bool ReportCheat() => s_Detection.Report();
 	}
@@ -28,7 +25,6 @@ namespace CodeStage.AntiCheat.Detectors
 
 		public Detection() { Engine.Resetting += () => m_Callback = null; }
 
-		public bool IsRunning => m_Callback != null;
 		public void Start(Action callback) => m_Callback = callback;
 
 		// Plays a detected cheat: the running detection stops and its callback runs on the next frame.

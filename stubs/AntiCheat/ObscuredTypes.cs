@@ -18,15 +18,12 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
 		public static implicit operator ObscuredInt(int value) => new ObscuredInt(value);
 		public static implicit operator int(ObscuredInt value) => value.m_Value;
-		public static ObscuredInt operator ++(ObscuredInt value) => new ObscuredInt(value.m_Value + 1);
 		public static ObscuredInt operator --(ObscuredInt value) => new ObscuredInt(value.m_Value - 1);
 
 		public override bool Equals(object obj) => obj is ObscuredInt o ? o.m_Value == m_Value : obj is int i && i == m_Value;
 		public bool Equals(ObscuredInt other) => other.m_Value == m_Value;
 		public override int GetHashCode() => m_Value.GetHashCode();
 		public override string ToString() => m_Value.ToString();
-		public string ToString(string format) => m_Value.ToString(format);
-		public string ToString(IFormatProvider provider) => m_Value.ToString(provider);
 		public string ToString(string format, IFormatProvider provider) => m_Value.ToString(format, provider);
 	}
 
@@ -44,14 +41,11 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public static implicit operator ObscuredLong(long value) => new ObscuredLong(value);
 		public static implicit operator long(ObscuredLong value) => value.m_Value;
 		public static ObscuredLong operator ++(ObscuredLong value) => new ObscuredLong(value.m_Value + 1);
-		public static ObscuredLong operator --(ObscuredLong value) => new ObscuredLong(value.m_Value - 1);
 
 		public override bool Equals(object obj) => obj is ObscuredLong o ? o.m_Value == m_Value : obj is long l && l == m_Value;
 		public bool Equals(ObscuredLong other) => other.m_Value == m_Value;
 		public override int GetHashCode() => m_Value.GetHashCode();
 		public override string ToString() => m_Value.ToString();
-		public string ToString(string format) => m_Value.ToString(format);
-		public string ToString(IFormatProvider provider) => m_Value.ToString(provider);
 		public string ToString(string format, IFormatProvider provider) => m_Value.ToString(format, provider);
 	}
 
@@ -68,15 +62,11 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
 		public static implicit operator ObscuredFloat(float value) => new ObscuredFloat(value);
 		public static implicit operator float(ObscuredFloat value) => value.m_Value;
-		public static ObscuredFloat operator ++(ObscuredFloat value) => new ObscuredFloat(value.m_Value + 1f);
-		public static ObscuredFloat operator --(ObscuredFloat value) => new ObscuredFloat(value.m_Value - 1f);
 
 		public override bool Equals(object obj) => obj is ObscuredFloat o ? o.m_Value.Equals(m_Value) : obj is float f && f.Equals(m_Value);
 		public bool Equals(ObscuredFloat other) => other.m_Value.Equals(m_Value);
 		public override int GetHashCode() => m_Value.GetHashCode();
 		public override string ToString() => m_Value.ToString();
-		public string ToString(string format) => m_Value.ToString(format);
-		public string ToString(IFormatProvider provider) => m_Value.ToString(provider);
 		public string ToString(string format, IFormatProvider provider) => m_Value.ToString(format, provider);
 	}
 

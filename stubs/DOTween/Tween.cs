@@ -9,7 +9,7 @@ namespace DG.Tweening
 	public delegate void TweenCallback<in T>(T value);
 
 	public enum PathType { Linear, CatmullRom }
-	public enum PathMode { Ignore, Full3D, TopDown2D, Sidescroller2D }
+	public enum PathMode { Ignore, Full3D, TopDown2D }
 
 	public abstract class Tween
 	{

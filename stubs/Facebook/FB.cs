@@ -16,8 +16,7 @@ namespace Facebook.Unity
 	public enum HttpMethod
 	{
 		GET,
-		POST,
-		DELETE
+		POST
 	}
 
 	public interface IResult
@@ -30,7 +29,6 @@ namespace Facebook.Unity
 
 	public interface ILoginResult : IResult
 	{
-		AccessToken AccessToken { get; }
 	}
 
 	public interface IGraphResult : IResult
@@ -40,7 +38,6 @@ namespace Facebook.Unity
 
 	public interface IShareResult : IResult
 	{
-		string PostId { get; }
 	}
 
 	class Result : ILoginResult, IGraphResult, IShareResult

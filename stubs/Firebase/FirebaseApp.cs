@@ -7,12 +7,6 @@ namespace Firebase
 	public enum DependencyStatus
 	{
 		Available,
-		UnavailableDisabled,
-		UnavailableInvalid,
-		UnavilableMissing,
-		UnavailablePermission,
-		UnavailableUpdating,
-		UnavailableUpdaterequired,
 		UnavailableOther
 	}
 

@@ -10,8 +10,6 @@ namespace Firebase.Auth
 
 	public sealed class FirebaseAuth
 	{
-		public static FirebaseAuth DefaultInstance { get; } = new FirebaseAuth();
-
 		FirebaseAuth()
 		{
 		}

@@ -270,11 +270,6 @@ namespace Firebase.Database
 			}
 		}
 
-		public long ChildrenCount
-		{
-			get { return Children.Count(); }
-		}
-
 		public DataSnapshot Child(string path)
 		{
 			string[] parts = DatabaseTree.Split(path);
@@ -284,11 +279,6 @@ namespace Firebase.Database
 				node = (node as JObject)?[part];
 			}
 			return new DataSnapshot(parts.Length == 0 ? m_Key : parts[parts.Length - 1], node, null);
-		}
-
-		public bool HasChild(string path)
-		{
-			return Child(path).Exists;
 		}
 
 		public string GetRawJsonValue()

@@ -1,4 +1,4 @@
-// Stand-in for Firebase Cloud Messaging for Unity (Firebase.Messaging): no push arrives unless FirebaseMessaging.Deliver or DeliverToken is called.
+// Stand-in for Firebase Cloud Messaging for Unity (Firebase.Messaging): no push arrives.
 using System;
 using System.Collections.Generic;
 
@@ -19,21 +19,11 @@ namespace Firebase.Messaging
 
 	public sealed class MessageReceivedEventArgs : EventArgs
 	{
-		public MessageReceivedEventArgs(FirebaseMessage message)
-		{
-			Message = message;
-		}
-
 		public FirebaseMessage Message { get; }
 	}
 
 	public sealed class TokenReceivedEventArgs : EventArgs
 	{
-		public TokenReceivedEventArgs(string token)
-		{
-			Token = token;
-		}
-
 		public string Token { get; }
 	}
 
@@ -49,24 +39,6 @@ namespace Firebase.Messaging
 				MessageReceived = null;
 				TokenReceived = null;
 			};
-		}
-
-		// Stand-in only: a push message arrives; handlers run on the main loop in the next frame.
-		public static void Deliver(FirebaseMessage message)
-		{
-			if (message == null)
-			{
-				throw new ArgumentNullException(nameof(message));
-			}
-			message.From ??= string.Empty;
-			message.Data ??= new Dictionary<string, string>();
-			UnityEngine.Engine.Post(() => MessageReceived?.Invoke(null, new MessageReceivedEventArgs(message)));
-		}
-
-		// Stand-in only: a registration token arrives; handlers run on the main loop in the next frame.
-		public static void DeliverToken(string token)
-		{
-			UnityEngine.Engine.Post(() => TokenReceived?.Invoke(null, new TokenReceivedEventArgs(token)));
 		}
 	}
 }

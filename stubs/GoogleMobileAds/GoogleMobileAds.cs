@@ -7,20 +7,13 @@ namespace GoogleMobileAds.Api
 {
 	public enum Gender
 	{
-		Unknown,
-		Male,
-		Female
+		Male
 	}
 
 	public enum AdPosition
 	{
 		Top,
-		Bottom,
-		TopLeft,
-		TopRight,
-		BottomLeft,
-		BottomRight,
-		Center
+		Bottom
 	}
 
 	public class AdSize

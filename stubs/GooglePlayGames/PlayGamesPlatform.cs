@@ -62,8 +62,6 @@ namespace GooglePlayGames
 
 		public static PlayGamesPlatform Instance => s_Instance ??= new PlayGamesPlatform(PlayGamesClientConfiguration.DefaultConfiguration);
 
-		public PlayGamesClientConfiguration Configuration => m_Config;
-
 		public static void InitializeInstance(PlayGamesClientConfiguration configuration)
 		{
 			if (s_Instance != null)

@@ -25,15 +25,7 @@ namespace ImageAndVideoPicker
 {
 	public enum ImageOrientation
 	{
-		UNKNOWN,
-		NORMAL,
-		ROTATE_90,
-		ROTATE_180,
-		ROTATE_270,
-		FLIP_HORIZONTAL,
-		FLIP_VERTICAL,
-		TRANSPOSE,
-		TRANSVERSE
+		NORMAL
 	}
 
 	public static class AndroidPicker

@@ -3,8 +3,6 @@ namespace UnityEngine.UI.Extensions
 {
 	public class UIPolygon : MonoBehaviour
 	{
-		public bool fill = true;
-		public float thickness = 5f;
 		public int sides = 3;
 		public float rotation = 0f;
 		public float[] VerticesDistances = new float[3];

@@ -8,8 +8,7 @@ namespace PlayFab
 	public enum WebRequestType
 	{
 		UnityWww,
-		HttpWebRequest,
-		UnityWebRequest
+		HttpWebRequest
 	}
 
 	public static class PlayFabSettings

@@ -7,34 +7,24 @@ namespace UnityEngine.Purchasing
 {
 	public enum ProductType
 	{
-		Consumable,
-		NonConsumable,
-		Subscription
+		Consumable
 	}
 
 	public enum InitializationFailureReason
 	{
-		PurchasingUnavailable,
-		NoProductsAvailable,
-		AppNotKnown
+		NoProductsAvailable
 	}
 
 	public enum PurchaseFailureReason
 	{
-		PurchasingUnavailable,
 		ExistingPurchasePending,
 		ProductUnavailable,
-		SignatureInvalid,
-		UserCancelled,
-		PaymentDeclined,
-		DuplicateTransaction,
-		Unknown
+		PaymentDeclined
 	}
 
 	public enum PurchaseProcessingResult
 	{
-		Complete,
-		Pending
+		Complete
 	}
 
 	public interface IStoreListener
@@ -49,7 +39,6 @@ namespace UnityEngine.Purchasing
 	{
 		ProductCollection products { get; }
 		void InitiatePurchase(Product product);
-		void InitiatePurchase(string productId);
 	}
 
 	public interface IExtensionProvider
@@ -93,8 +82,6 @@ namespace UnityEngine.Purchasing
 		{
 			m_All = products.ToArray();
 		}
-
-		public Product[] all => m_All;
 
 		public Product WithID(string id) => m_All.FirstOrDefault(p => p.definition.id == id);
 	}
@@ -208,8 +195,6 @@ namespace UnityEngine.Purchasing
 			}
 
 			public ProductCollection products { get; }
-
-			public void InitiatePurchase(string productId) => InitiatePurchase(products.WithID(productId));
 
 			public void InitiatePurchase(Product product)
 			{

@@ -69,17 +69,10 @@ namespace UnityEngine.SocialPlatforms
 	{
 		string id { get; set; }
 		double percentCompleted { get; set; }
-		bool completed { get; }
-		DateTime lastReportedDate { get; }
 	}
 
 	public interface IScore
 	{
-		string leaderboardID { get; set; }
-		long value { get; set; }
-		string userID { get; }
-		int rank { get; }
-		DateTime date { get; }
 	}
 
 	public interface ILeaderboard

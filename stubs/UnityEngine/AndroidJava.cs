@@ -33,9 +33,6 @@ namespace UnityEngine
 		}
 
 		public void Call(string methodName, params object[] args) { Invoke(methodName, args); }
-		public T Call<T>(string methodName, params object[] args) { return (T)(Invoke(methodName, args) ?? default(T)); }
-		public void CallStatic(string methodName, params object[] args) { Invoke(methodName, args); }
-		public T CallStatic<T>(string methodName, params object[] args) { return (T)(Invoke(methodName, args) ?? default(T)); }
 		public T GetStatic<T>(string fieldName) { return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(m_ClassName + "." + fieldName) : default(T); }
 		public void Dispose() { }
 	}

@@ -7,17 +7,13 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-	public enum FilterMode { Point, Bilinear, Trilinear }
-	public enum TextureWrapMode { Repeat, Clamp }
-	public enum SpriteMeshType { FullRect, Tight }
+	public enum TextureFormat { RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+	public enum SpriteMeshType { Tight }
 
 	public class Texture : Object
 	{
 		public virtual int width { get; set; }
 		public virtual int height { get; set; }
-		public FilterMode filterMode;
-		public TextureWrapMode wrapMode;
 	}
 
 	public class Texture2D : Texture
@@ -39,7 +35,6 @@ namespace UnityEngine
 			m_Pixels = new Color[w * h];
 			return true;
 		}
-		public bool Resize(int w, int h, TextureFormat f, bool hasMipMap) { format = f; return Resize(w, h); }
 		public Color[] GetPixels() { return (Color[])m_Pixels.Clone(); }
 		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
 		{
@@ -52,21 +47,9 @@ namespace UnityEngine
 		public Color32[] GetPixels32() { return Array.ConvertAll(m_Pixels, c => (Color32)c); }
 		public void SetPixels32(Color32[] colors) { m_Pixels = Array.ConvertAll(colors, c => (Color)c); }
 		public Color GetPixel(int x, int y) { return m_Pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
-		public Color GetPixelBilinear(float u, float v)
-		{
-			float x = u * width - 0.5f, y = v * height - 0.5f;
-			int x0 = Mathf.FloorToInt(x), y0 = Mathf.FloorToInt(y);
-			float fx = x - x0, fy = y - y0;
-			Color a = Color.Lerp(GetPixel(x0, y0), GetPixel(x0 + 1, y0), fx);
-			Color b = Color.Lerp(GetPixel(x0, y0 + 1), GetPixel(x0 + 1, y0 + 1), fx);
-			return Color.Lerp(a, b, fy);
-		}
-		public void SetPixel(int x, int y, Color c) { m_Pixels[y * width + x] = c; }
 		public void SetPixels(Color[] colors) { m_Pixels = (Color[])colors.Clone(); }
 		public void ReadPixels(Rect source, int destX, int destY) { }
 		public void Apply() { }
-		public void Apply(bool updateMipmaps) { }
-		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
 
 		public byte[] GetRawTextureData()
 		{
@@ -107,7 +90,6 @@ namespace UnityEngine
 			raw.CopyTo(data, 8);
 			return data;
 		}
-		public byte[] EncodeToJPG() { return EncodeToPNG(); }
 		public byte[] EncodeToJPG(int quality) { return EncodeToPNG(); }
 		public bool LoadImage(byte[] data)
 		{
@@ -128,14 +110,13 @@ namespace UnityEngine
 		}
 	}
 
-	public enum RenderTextureFormat { ARGB32, Depth, Default = 7 }
+	public enum RenderTextureFormat { ARGB32 }
 
 	public class RenderTexture : Texture
 	{
 		public static RenderTexture active;
 		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
 		public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth) { }
-		public bool Create() { return true; }
 		public void Release() { }
 	}
 
@@ -145,7 +126,6 @@ namespace UnityEngine
 		public Rect rect { get; private set; }
 		public Rect textureRect { get { return rect; } }
 		public Vector2 pivot { get; private set; }
-		public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(rect.width / 100f, rect.height / 100f, 0f)); } }
 
 		public Sprite()
 		{
@@ -153,45 +133,23 @@ namespace UnityEngine
 			rect = new Rect(0, 0, 4, 4);
 		}
 
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f); }
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) { return Create(texture, rect, pivot, pixelsPerUnit, 0, SpriteMeshType.Tight); }
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType)
 		{
 			return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture == null ? string.Empty : texture.name };
 		}
 	}
 
-	public class Shader : Object
-	{
-		public static Shader Find(string name) { return new Shader { name = name }; }
-	}
-
 	public class Material : Object
 	{
-		public Color color = Color.white;
 		public Texture mainTexture;
 		public Vector2 mainTextureOffset;
-		public Vector2 mainTextureScale = Vector2.one;
-		public Shader shader;
-		readonly Dictionary<string, object> m_Properties = new Dictionary<string, object>();
 
 		public Material() { }
-		public Material(Material source) { color = source.color; mainTexture = source.mainTexture; mainTextureOffset = source.mainTextureOffset; shader = source.shader; }
-		public Material(Shader shader) { this.shader = shader; }
-		public void SetFloat(string property, float value) { m_Properties[property] = value; }
-		public float GetFloat(string property) { return m_Properties.TryGetValue(property, out object v) ? (float)v : 0f; }
-		public void SetColor(string property, Color value) { m_Properties[property] = value; }
-		public void SetTexture(string property, Texture value) { m_Properties[property] = value; }
-		public void SetTextureOffset(string property, Vector2 offset) { if (property == "_MainTex") mainTextureOffset = offset; else m_Properties[property] = offset; }
-		public Vector2 GetTextureOffset(string property) { return property == "_MainTex" ? mainTextureOffset : m_Properties.TryGetValue(property, out object v) ? (Vector2)v : Vector2.zero; }
 	}
 
 	public class AudioClip : Object
 	{
-		public float length { get { return 1f; } }
 	}
-
-	public class Font : Object { }
 
 	public class AssetBundleCreateRequest : AsyncOperation
 	{
@@ -200,7 +158,6 @@ namespace UnityEngine
 
 	public class AssetBundleRequest : AsyncOperation
 	{
-		public Object asset { get { return allAssets.FirstOrDefault(); } }
 		public Object[] allAssets { get; internal set; }
 	}
 
@@ -237,10 +194,7 @@ namespace UnityEngine
 			return new AssetBundleCreateRequest { assetBundle = LoadFromFile(path), isDone = true };
 		}
 		public Object[] LoadAllAssets() { return m_Assets.ToArray(); }
-		public T[] LoadAllAssets<T>() where T : Object { return m_Assets.OfType<T>().ToArray(); }
 		public AssetBundleRequest LoadAllAssetsAsync() { return new AssetBundleRequest { allAssets = LoadAllAssets(), isDone = true }; }
-		public Object LoadAsset(string assetName) { return m_Assets.FirstOrDefault(a => a.name == assetName); }
-		public T LoadAsset<T>(string assetName) where T : Object { return m_Assets.OfType<T>().FirstOrDefault(a => a.name == assetName); }
 		public void Unload(bool unloadAllLoadedObjects) { }
 	}
 }

@@ -18,10 +18,8 @@ namespace UnityEngine
 		public static float time { get; internal set; }
 		public static float unscaledTime { get; internal set; }
 		public static float realtimeSinceStartup { get; internal set; }
-		public static float timeSinceLevelLoad { get { return time - Engine.s_LevelLoadTime; } }
 		public static int frameCount { get; internal set; }
 		public static float fixedDeltaTime = Engine.FrameStep;
-		public static float fixedTime { get { return time; } }
 		public static float timeScale = 1f;
 	}
 
@@ -294,10 +292,6 @@ namespace UnityEngine
 		internal static void CancelInvoke(MonoBehaviour b, string method)
 		{
 			s_Invokes.RemoveAll(i => i.target == (object)b && (method == null || i.method == method));
-		}
-		internal static bool IsInvoking(MonoBehaviour b, string method)
-		{
-			return s_Invokes.Any(i => i.target == (object)b && (method == null || i.method == method));
 		}
 
 		// ---- the frame ----

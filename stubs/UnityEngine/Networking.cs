@@ -70,10 +70,8 @@ namespace UnityEngine
 		public Dictionary<string, string> headers { get; } = new Dictionary<string, string>();
 
 		public void AddField(string fieldName, string value) { m_Fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
-		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString(CultureInfo.InvariantCulture)); }
 		public void AddBinaryData(string fieldName, byte[] contents) { m_Binary[fieldName] = contents; }
 		public void AddBinaryData(string fieldName, byte[] contents, string fileName) { AddBinaryData(fieldName, contents); }
-		public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType) { AddBinaryData(fieldName, contents); }
 		public byte[] data
 		{
 			get
@@ -107,7 +105,6 @@ namespace UnityEngine
 		public float progress { get { return 1f; } }
 		public byte[] bytes { get { return m_Bytes; } }
 		public string text { get { return Encoding.UTF8.GetString(m_Bytes); } }
-		public int bytesDownloaded { get { return m_Bytes.Length; } }
 		public Texture2D texture
 		{
 			get
@@ -120,9 +117,6 @@ namespace UnityEngine
 		public override bool keepWaiting { get { return false; } }
 
 		public WWW(string url) : this(url, null, "GET") { }
-		public WWW(string url, WWWForm form) : this(url, form.data, "POST") { }
-		public WWW(string url, byte[] postData) : this(url, postData, "POST") { }
-		public WWW(string url, byte[] postData, Dictionary<string, string> headers) : this(url, postData, "POST") { }
 		WWW(string url, byte[] body, string method)
 		{
 			this.url = url;
@@ -131,7 +125,6 @@ namespace UnityEngine
 			error = err;
 		}
 
-		public void LoadImageIntoTexture(Texture2D tex) { tex.LoadImage(m_Bytes); }
 		public void Dispose() { }
 		public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
 	}
@@ -142,7 +135,6 @@ namespace UnityEngine.Networking
 	public class DownloadHandler
 	{
 		internal byte[] m_Data = new byte[0];
-		public byte[] data { get { return m_Data; } }
 		public string text { get { return Encoding.UTF8.GetString(m_Data); } }
 	}
 
@@ -161,17 +153,12 @@ namespace UnityEngine.Networking
 		public string error { get; private set; }
 		public bool isDone { get; private set; }
 		public bool isError { get { return error != null; } }
-		public bool isNetworkError { get { return error != null && responseCode == 0; } }
-		public bool isHttpError { get { return responseCode >= 400; } }
 		public long responseCode { get; private set; }
-		public int timeout;
 
 		public static UnityWebRequest Get(string uri) { return new UnityWebRequest { url = uri, method = "GET" }; }
 		public static UnityWebRequest Post(string uri, WWWForm formData) { return new UnityWebRequest { url = uri, method = "POST", m_Body = formData.data }; }
-		public static UnityWebRequest Post(string uri, string postData) { return new UnityWebRequest { url = uri, method = "POST", m_Body = Encoding.UTF8.GetBytes(postData) }; }
 
 		public void SetRequestHeader(string name, string value) { m_Headers[name] = value; }
-		public string GetRequestHeader(string name) { return m_Headers.TryGetValue(name, out string v) ? v : null; }
 
 		public UnityWebRequestAsyncOperation Send() { return SendWebRequest(); }
 		public UnityWebRequestAsyncOperation SendWebRequest()
@@ -183,7 +170,6 @@ namespace UnityEngine.Networking
 			isDone = true;
 			return new UnityWebRequestAsyncOperation { webRequest = this, isDone = true };
 		}
-		public void Abort() { }
 		public void Dispose() { }
 	}
 }

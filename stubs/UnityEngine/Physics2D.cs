@@ -6,39 +6,28 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum RigidbodyType2D { Dynamic, Kinematic, Static }
+	public enum RigidbodyType2D { Dynamic, Static }
 	public enum ForceMode2D { Force, Impulse }
 
 	public class Rigidbody2D : Component
 	{
 		public Vector2 velocity;
-		public float angularVelocity;
 		public float gravityScale = 1f;
 		public float mass = 1f;
-		public float drag;
 		public bool isKinematic;
 		public bool simulated = true;
-		public bool freezeRotation;
 		public RigidbodyType2D bodyType;
 
-		public Vector2 position { get { return transform.position; } set { transform.position = value; } }
-		public float rotation { get { return transform.eulerAngles.z; } set { transform.eulerAngles = new Vector3(0f, 0f, value); } }
-		public void MovePosition(Vector2 p) { position = p; }
 		public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
 		public void AddForce(Vector2 force, ForceMode2D mode) { velocity += mode == ForceMode2D.Impulse ? force / mass : force * Time.fixedDeltaTime / mass; }
-		public void Sleep() { velocity = Vector2.zero; }
-		public void WakeUp() { }
 	}
 
 	public abstract class Collider2D : Behaviour
 	{
 		public bool isTrigger;
 		public Vector2 offset;
-		public Rigidbody2D attachedRigidbody { get { return gameObject.GetComponentInParent<Rigidbody2D>(); } }
 		public Bounds bounds { get { return WorldBounds(); } }
 		internal abstract Bounds WorldBounds();
-		public bool IsTouching(Collider2D other) { return Physics2D.Overlaps(this, other); }
-		public bool OverlapPoint(Vector2 point) { Bounds b = bounds; return b.Contains(new Vector3(point.x, point.y, b.center.z)); }
 	}
 
 	public class BoxCollider2D : Collider2D
@@ -64,9 +53,6 @@ namespace UnityEngine
 		}
 	}
 
-	public class PolygonCollider2D : BoxCollider2D { }
-	public class CapsuleCollider2D : BoxCollider2D { }
-
 	public struct ContactPoint2D
 	{
 		public Vector2 point;
@@ -79,10 +65,7 @@ namespace UnityEngine
 	{
 		public Collider2D collider { get; internal set; }
 		public Collider2D otherCollider { get; internal set; }
-		public Rigidbody2D rigidbody { get { return collider.attachedRigidbody; } }
 		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
-		public Vector2 relativeVelocity { get; internal set; }
 		public ContactPoint2D[] contacts { get; internal set; }
 	}
 
@@ -92,25 +75,16 @@ namespace UnityEngine
 		static readonly HashSet<(int, int)> s_Ignored = new HashSet<(int, int)>();
 		public static Vector2 gravity = new Vector2(0f, -9.81f);
 
-		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
-		{
-			if (ignore) { s_Ignored.Add((layer1, layer2)); s_Ignored.Add((layer2, layer1)); }
-			else { s_Ignored.Remove((layer1, layer2)); s_Ignored.Remove((layer2, layer1)); }
-		}
-		public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return s_Ignored.Contains((layer1, layer2)); }
-
 		internal static bool Overlaps(Collider2D a, Collider2D b)
 		{
 			Bounds x = a.bounds, y = b.bounds;
 			return x.min.x <= y.max.x && x.max.x >= y.min.x && x.min.y <= y.max.y && x.max.y >= y.min.y;
 		}
 
-		public static Collider2D[] OverlapCircleAll(Vector2 point, float radius) { return OverlapCircleAll(point, radius, -1); }
 		public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask)
 		{
 			return Engine.LiveColliders().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 && CircleHits(c.bounds, point, radius)).ToArray();
 		}
-		public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = -1) { return OverlapCircleAll(point, radius, layerMask).FirstOrDefault(); }
 
 		static bool CircleHits(Bounds b, Vector2 p, float r)
 		{

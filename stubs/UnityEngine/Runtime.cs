@@ -8,9 +8,7 @@ using Newtonsoft.Json;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { Android = 11, IPhonePlayer = 8, LinuxPlayer = 13 }
-	public enum SystemLanguage { English = 10 }
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum RuntimePlatform { Android = 11 }
 
 	public static class Application
 	{
@@ -25,18 +23,11 @@ namespace UnityEngine
 				return s_PersistentDataPath;
 			}
 		}
-		public static string dataPath { get { return AppContext.BaseDirectory; } }
-		public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
 		public static string version = "1.0.0";
 		public static string identifier = "com.highwayshooter.game";
 		public static string productName = "Highway Shooter";
 		public static RuntimePlatform platform = RuntimePlatform.Android;
-		public static bool isEditor { get { return false; } }
-		public static bool isMobilePlatform { get { return true; } }
 		public static int targetFrameRate = 30;
-		public static bool runInBackground;
-		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
-		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 
 		public static void OpenURL(string url)
 		{
@@ -57,17 +48,10 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return true; } }
 		public static void Log(object message) { Console.Out.WriteLine(message); }
-		public static void Log(object message, Object context) { Log(message); }
-		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 		public static void LogWarning(object message) { Console.Out.WriteLine("Warning: " + message); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Console.Out.WriteLine("Error: " + message); }
-		public static void LogError(object message, Object context) { LogError(message); }
-		public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
 		public static void LogException(Exception exception) { Console.Out.WriteLine("Exception: " + exception); }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 	}
 
 	public static class Screen
@@ -77,7 +61,7 @@ namespace UnityEngine
 		public static int sleepTimeout;
 	}
 
-	public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
+	public static class SleepTimeout { public const int NeverSleep = -1; }
 
 	public static class QualitySettings { public static int vSyncCount; }
 
@@ -87,7 +71,6 @@ namespace UnityEngine
 		{
 			get { return Environment.GetEnvironmentVariable("GAME_DEVICE_ID") ?? ("device-" + Environment.MachineName.ToLowerInvariant()); }
 		}
-		public static string deviceModel { get { return "Stand-in device"; } }
 	}
 
 	public static class PlayerPrefs
@@ -125,8 +108,6 @@ namespace UnityEngine
 		public static string GetString(string key) { return GetString(key, string.Empty); }
 		public static string GetString(string key, string defaultValue) { return Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { s_Dirty |= Values.Remove(key); }
-		public static void DeleteAll() { Values.Clear(); s_Dirty = true; }
 		public static void Save()
 		{
 			Directory.CreateDirectory(Application.persistentDataPath);
@@ -142,7 +123,6 @@ namespace UnityEngine
 		public TextAsset(string text) { m_Bytes = System.Text.Encoding.UTF8.GetBytes(text); }
 		internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
 		public string text { get { return System.Text.Encoding.UTF8.GetString(m_Bytes); } }
-		public byte[] bytes { get { return m_Bytes; } }
 		public override string ToString() { return text; }
 	}
 
@@ -159,7 +139,6 @@ namespace UnityEngine
 		}
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
-		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 		public static Object Load(string path, Type type)
 		{
 			string dir = Path.GetDirectoryName(Path.Combine(Root, path));
@@ -194,11 +173,9 @@ namespace UnityEngine
 
 		public int value;
 		public static implicit operator int(LayerMask mask) { return mask.value; }
-		public static implicit operator LayerMask(int intVal) { return new LayerMask { value = intVal }; }
 
 		/// <summary>The project's layer names, as its tag manager settings hold them.</summary>
 		public static void SetLayerName(int layer, string name) { s_Names[layer] = name; }
-		public static string LayerToName(int layer) { return s_Names[layer] ?? string.Empty; }
 		public static int NameToLayer(string layerName) { return Array.IndexOf(s_Names, layerName); }
 		public static int GetMask(params string[] layerNames)
 		{
@@ -213,8 +190,8 @@ namespace UnityEngine
 		}
 	}
 
-	public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, Mouse0 = 323 }
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum KeyCode { Escape = 27, Space = 32 }
+	public enum TouchPhase { Began, Moved, Stationary, Ended }
 
 	public struct Touch
 	{
@@ -237,10 +214,8 @@ namespace UnityEngine
 		public static bool GetKey(KeyCode key) { return s_Held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return s_Up.Contains(key); }
-		public static bool GetMouseButton(int button) { return button == 0 && s_PointerHeld; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && s_PointerDown; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && s_PointerUp; }
-		public static bool anyKeyDown { get { return s_Down.Count > 0 || s_PointerDown; } }
 		public static int touchCount { get { return s_PointerHeld || s_PointerUp ? 1 : 0; } }
 		public static Touch[] touches { get { return touchCount == 0 ? new Touch[0] : new[] { GetTouch(0) }; } }
 		public static Touch GetTouch(int index)

@@ -6,21 +6,13 @@ using System.Linq;
 
 namespace UnityEngine.SceneManagement
 {
-	public enum LoadSceneMode { Single, Additive }
+	public enum LoadSceneMode { Single }
 
 	public struct Scene
 	{
 		internal readonly int m_Handle;
 		internal Scene(int handle) { m_Handle = handle; }
 		public string name { get { return m_Handle == SceneManager.s_LoadedHandle ? SceneManager.s_LoadedName : m_Handle == Engine.DontDestroyScene ? "DontDestroyOnLoad" : string.Empty; } }
-		public int buildIndex { get { string n = name; return SceneManager.s_Scenes.FindIndex(s => s.Key == n); } }
-		public bool isLoaded { get { return m_Handle == SceneManager.s_LoadedHandle; } }
-		public bool IsValid() { return isLoaded || m_Handle == Engine.DontDestroyScene; }
-		public GameObject[] GetRootGameObjects()
-		{
-			int h = m_Handle;
-			return Engine.LiveObjects().Where(g => g.transform.parent == null && g.m_Scene == h).ToArray();
-		}
 	}
 
 	public static class SceneManager
@@ -38,13 +30,10 @@ namespace UnityEngine.SceneManagement
 			s_Scenes.Add(new KeyValuePair<string, Action>(name, build));
 		}
 
-		public static int sceneCountInBuildSettings { get { return s_Scenes.Count; } }
 		public static Scene GetActiveScene() { return new Scene(s_LoadedHandle); }
 
 		public static void LoadScene(int sceneBuildIndex) { LoadScene(s_Scenes[sceneBuildIndex].Key); }
 		public static void LoadScene(string sceneName) { LoadSceneAsync(sceneName); }
-		public static void LoadScene(string sceneName, LoadSceneMode mode) { LoadSceneAsync(sceneName); }
-		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return LoadSceneAsync(s_Scenes[sceneBuildIndex].Key); }
 		public static AsyncOperation LoadSceneAsync(string sceneName)
 		{
 			AsyncOperation op = new AsyncOperation();
