@@ -344,7 +344,6 @@ namespace UnityEngine
 		public static int Min(int a, int b) => a < b ? a : b;
 		public static float Max(float a, float b) => a > b ? a : b;
 		public static int Max(int a, int b) => a > b ? a : b;
-		public static float Round(float f) => MathF.Round(f);
 		public static int FloorToInt(float f) => (int)MathF.Floor(f);
 		public static int RoundToInt(float f) => (int)MathF.Round(f);
 		public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;

@@ -142,18 +142,13 @@ namespace UnityEngine.UI
 		[Serializable]
 		public class SliderEvent : UnityEvent<float> { }
 		public SliderEvent onValueChanged = new SliderEvent();
-		public float minValue;
-		public float maxValue = 1f;
-		public bool wholeNumbers;
 		[SerializeField] float m_Value;
 		public float value
 		{
 			get { return m_Value; }
 			set
 			{
-				float v = Mathf.Clamp(value, minValue, maxValue);
-				if (wholeNumbers)
-					v = Mathf.Round(v);
+				float v = Mathf.Clamp(value, 0f, 1f);
 				if (m_Value == v)
 					return;
 				m_Value = v;
