@@ -21,6 +21,7 @@ namespace UnityEngine.Events
 		[NonSerialized] readonly List<UnityAction> m_Calls = new List<UnityAction>();
 		public void AddListener(UnityAction call) { m_Calls.Add(call); }
 		public void RemoveAllListeners() { m_Calls.Clear(); }
+		public void Invoke() { foreach (UnityAction a in m_Calls.ToArray()) a(); }
 	}
 
 	[Serializable]
@@ -116,6 +117,13 @@ namespace UnityEngine.UI
 		[Serializable]
 		public class ButtonClickedEvent : UnityEvent { }
 		public ButtonClickedEvent onClick = new ButtonClickedEvent();
+
+		/// <summary>A tap on the button, as the input module would deliver it.</summary>
+		public void Click()
+		{
+			if (interactable && isActiveAndEnabled)
+				onClick.Invoke();
+		}
 	}
 
 	public class Toggle : Selectable

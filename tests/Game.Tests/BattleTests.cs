@@ -423,6 +423,10 @@ namespace Game.Tests
 			Assert.Equal(4, ObscuredPrefs.GetInt("NumberBoosterMultiphyPoint"));
 			Assert.Equal(0, ObscuredPrefs.GetInt("NumberBoosterChosenMultiphyPoint"));
 			Assert.Equal(1, ObscuredPrefs.GetInt("NumberBoosterChosenX2Stats"));
+
+			Type("btnUnSelect.Click");
+			Assert.Equal(0, ObscuredPrefs.GetInt("NumberBoosterChosenX2Stats"));
+			Assert.Equal(1, ObscuredPrefs.GetInt("NumberBoosterX2Stats"));
 		}
 
 		[Fact]

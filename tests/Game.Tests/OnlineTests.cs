@@ -115,21 +115,21 @@ namespace Game.Tests
 			Boot();
 			Type("PanelUserInfo.Show");
 			Type("PanelUserInfo.ConfirmLoadBackupData");
-			Type("PanelUserInfo.LoadBackupData");
+			Type("buttonConfirmYes.Click");
 			int gem = Wallet.gem, spins = MysteryData.GetCountMystery();
 			Redeem("GEMS10");
 			Redeem("SPIN3");
 			string cars = JsonUtility.ToJson(CarModel.carUpgradeInfoJson);
 			Type("PanelUserInfo.Show");
 			Type("PanelUserInfo.ConfirmBackup");
-			Type("PanelUserInfo.BackupData");
+			Type("buttonConfirmYes.Click");
 			Assert.Contains("backed up", Notice);
 
 			Restart(true);
 			Assert.Equal(gem, (int)Wallet.gem);
 			Type("PanelUserInfo.Show");
 			Type("PanelUserInfo.ConfirmLoadBackupData");
-			Type("PanelUserInfo.LoadBackupData");
+			Type("buttonConfirmYes.Click");
 			Assert.Equal(gem + 10, (int)Wallet.gem);
 			Assert.Equal(spins + 3, MysteryData.GetCountMystery());
 			Assert.Equal(cars, JsonUtility.ToJson(CarModel.carUpgradeInfoJson));
