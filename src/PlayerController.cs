@@ -207,6 +207,7 @@ public class PlayerController : MonoBehaviour
     coinCollect = 0;
     gemCollect = 0;
     totalUseBooster = 0;
+    m_ShieldStack = 0;
 
     InitLimitMove();
     isDeath = false;

@@ -299,6 +299,8 @@ namespace Start
 			enemies.chopper = Pools.Runtime(enemies.chopper);
 			enemies.boss = Pools.Runtime(enemies.boss);
 			game.cinematicWarning.gameObject.AddComponent<Animator>();
+			foreach (GameObject boss in game.cinematicWarning.objBosses)
+				boss.SetActive(false);
 			gameOver.panelRateGame.SetActive(false);
 			foreach (InfoFastItem item in fastItems.listFastItem)
 				item.objTickBuy.SetActive(false);

@@ -312,9 +312,11 @@ namespace Game.Tests
 
 			Player.coinCollect = 22;
 			Player.gemCollect = Player.totalUseBooster = 1;
+			Player.BoosterShield();
 			Type("InGameManager.ShowGamePause");
 			Type("GamePause.BtnRestart");
 			Assert.Equal(new[] { 0, 0, 0 }, new[] { Player.coinCollect, Player.gemCollect, Player.totalUseBooster });
+			Assert.False(Player.HasShieldStack());
 			Assert.Equal(1f, Time.timeScale);
 			Assert.Equal(0f, Info.score);
 			Assert.True(InGameManager.Instance.Tutorial.activeSelf);

@@ -124,6 +124,7 @@ namespace Game.Tests
 			Boot();
 			OpenPanel();
 			Fight();
+			Assert.Equal(new[] { true, false, false, false, false }, InGameManager.Instance.cinematicWarning.objBosses.Select(b => b.activeSelf));
 			Type("frames 450");
 			Assert.True(GameOver.Instance.gameObject.activeInHierarchy);
 			int dealt = BattleManager.Instance.CountDamageWorldBoss;
