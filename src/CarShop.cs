@@ -290,9 +290,8 @@ public class CarShop : MonoBehaviour
 			if(item.watchVideo != null) {
 				item.watchVideo.interactable = false;
 			}
-			// Remaining time from elapsed minutes and seconds, e.g. 1m20s elapsed gives 4 and 40.
-			// The remaining-minutes value never drops below 4, however much time has elapsed.
-			item.Submit().SetTimeValue(timeSpan.Minutes <= 0 ? 4 : 5 - timeSpan.Minutes, 60 - timeSpan.Seconds);
+			// Remaining time from elapsed minutes and seconds, e.g. 1m20s elapsed gives 3 and 40.
+			item.Submit().SetTimeValue(timeSpan.Minutes <= 0 ? 4 : 4 - timeSpan.Minutes, 60 - timeSpan.Seconds);
 		}
 	}
 }

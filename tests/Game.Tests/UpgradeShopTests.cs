@@ -176,6 +176,27 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheVideoCountdownShowsWhatIsLeftOfItsFiveMinutes()
+		{
+			PlayerPrefs.SetString("lastimewatch", System.DateTime.Now.AddSeconds(-80).ToString());
+			Boot();
+			Type("MainMenu.ShowCarShop 7");
+			CarShopItem item = Object.FindObjectOfType<CarShop>().carShopItem[7];
+			Assert.False(item.watchVideo.interactable);
+			Assert.StartsWith("3 : ", item.counterText.text.text);
+		}
+
+		[Fact]
+		public void APlayerWhoRemovedAdsLeavesTheGarageWithBack()
+		{
+			ObscuredPrefs.SetInt(Profile.KEY_REMOVED_ADS, 1);
+			Boot();
+			Type("MainMenu.ShowUpgrade");
+			Type("Upgrade.BtnBack");
+			Assert.True(Host.InMainMenu());
+		}
+
+		[Fact]
 		public void APaintIsBoughtWithGemsEquippedAndCountedInTheGallery()
 		{
 			Boot();
