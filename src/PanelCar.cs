@@ -23,7 +23,7 @@ public class PanelCar : UIPanelCommon
     void CountCar()
     {
         m_UnlockedAmount = 0;
-        for (int i = 0; i < listCar.Count; i++)
+        for (int i = 1; i < listCar.Count; i++)
         {
             CarColorEnum carColor = listCar[i].id;
             int id = carModelGroup.DetectCarModelByColor(carColor);
@@ -58,8 +58,8 @@ public class PanelCar : UIPanelCommon
     {
         if (m_Loaded) return;
         m_Loaded = true;
-        // The first list entry is the template that clones are made from; it also stays in the
-        // list and is counted in the unlocked total.
+        // The first list entry is the template that clones are made from; it stays in the list
+        // but is not counted, as the total excludes it.
         m_CarSample = listCar[0];
         StructCar[] lstColors = BattleManager.Instance.resources.m_SpriteCars;
         for (int i = 0; i < lstColors.Length; i++)

@@ -222,7 +222,7 @@ namespace Game.Tests
 			Assert.True(CarModel.s_CarColorUnlock[2]);
 			Assert.Equal(2, Car(0).currentColor);
 			Type("PanelCar.Show");
-			Assert.Equal("03/26", Object.FindObjectOfType<PanelCar>().textCounter.text);
+			Assert.Equal("02/26", Object.FindObjectOfType<PanelCar>().textCounter.text);
 		}
 
 		[Fact]
