@@ -74,7 +74,7 @@ public class Card : MonoBehaviour {
 	}
 
 	public void SwitchSide() {
-		if (isLock) {
+		if (isLock || isFliped) {
 			return;
 		}
 		m_Anim.SetTrigger("SwitchSide");

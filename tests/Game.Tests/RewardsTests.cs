@@ -275,6 +275,8 @@ namespace Game.Tests
 			Assert.Equal(0, CardHandle.s_Instance.flipedAmount);
 			Type("listCard0(Clone)#9.SwitchSide");
 			Assert.True(card.isFliped);
+			Type("listCard0(Clone)#9.SwitchSide");
+			Assert.Equal(1, CardHandle.s_Instance.flipedAmount);
 			Assert.False(button.star.activeSelf);
 			Type("PanelCard.ShowCardDetail listCard0(Clone)#9");
 			Assert.True(panel.panelCardDetail.activeSelf);
