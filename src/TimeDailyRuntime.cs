@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -138,9 +139,9 @@ public class TimeDailyRuntime : MonoBehaviour
 
 	private double GetDayOnInit()
 	{
-		// This throws when the stored string is missing or written in another culture's date
-		// format, since it is parsed with the current culture.
-		DateTime d = DateTime.Parse(PlayerPrefs.GetString("TimeOnInitDay"));
+		// This throws when the stored string is missing. Dates are kept in the invariant format,
+		// so a change of device language or region does not affect them.
+		DateTime d = DateTime.Parse(PlayerPrefs.GetString("TimeOnInitDay"), CultureInfo.InvariantCulture);
 		TimeSpan timeSpan = DateTime.Now.Subtract(d);
 		dayOnInit = timeSpan.TotalDays;
 		return timeSpan.TotalDays;
@@ -154,12 +155,12 @@ public class TimeDailyRuntime : MonoBehaviour
 
 	public void SaveDataDateTime(string key, DateTime datetimeCurrent)
 	{
-		PlayerPrefs.SetString(key, datetimeCurrent.ToString());
+		PlayerPrefs.SetString(key, datetimeCurrent.ToString(CultureInfo.InvariantCulture));
 	}
 
 	public DateTime GetDataDateTime(string key)
 	{
-		return DateTime.Parse(PlayerPrefs.GetString(key));
+		return DateTime.Parse(PlayerPrefs.GetString(key), CultureInfo.InvariantCulture);
 	}
 
 	public void SaveDayReward(int day, int isreward)

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
 using PlayFab;
@@ -36,8 +37,8 @@ namespace Game.Tests
 		/// <summary>Moves the streak back as the device clock moving on would: the first day was <paramref name="days"/> days ago.</summary>
 		static void StreakStarted(int days, params int[] claimed)
 		{
-			PlayerPrefs.SetString(TimeDailyRuntime.KEY_TIME_ON_INIT, DateTime.Today.AddDays(-days).ToString());
-			PlayerPrefs.SetString(TimeDailyRuntime.KEY_DAY_NEXT, DateTime.Today.ToString());
+			PlayerPrefs.SetString(TimeDailyRuntime.KEY_TIME_ON_INIT, DateTime.Today.AddDays(-days).ToString(CultureInfo.InvariantCulture));
+			PlayerPrefs.SetString(TimeDailyRuntime.KEY_DAY_NEXT, DateTime.Today.ToString(CultureInfo.InvariantCulture));
 			for (int i = 0; i < TimeDailyRuntime.MAX_DAY; i++)
 				PlayerPrefs.SetInt(TimeDailyRuntime.KEY_DAY_REWARD + i, claimed.Contains(i) ? 1 : 0);
 		}
@@ -65,6 +66,26 @@ namespace Game.Tests
 			Assert.True(TimeDailyRuntime.instance.GetDayReward(0));
 			Assert.False(CheckStarNotification.instance.buttonDaily.transform.GetChild(0).gameObject.activeSelf);
 			Assert.Equal(1, Achievement(AchievementCategory.RewardDailyDay).valueCheck);
+		}
+
+		[Fact]
+		public void DailyStreakGoesOnAfterTheDeviceLanguageChanges()
+		{
+			Boot();
+			Type("MainMenu.ButtonDaily");
+			StreakStarted(1, 0);
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			try
+			{
+				Type("frames 31");
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = culture;
+			}
+			Assert.Equal(400, (int)Wallet.coin);
+			Assert.True(TimeDailyRuntime.instance.GetDayReward(1));
 		}
 
 		[Fact]
