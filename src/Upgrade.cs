@@ -321,6 +321,7 @@ public class Upgrade : MonoBehaviour
     /// </summary>
     void UpgradeSideWeapon()
     {
+        m_IsUpgrade = true;
         CarModel.carUpgradeInfoJson.upgradeInfo[CarModel.s_CurrentCarModel].side += 1;
         Profile.Instance.SaveCarUpgradeInfo();
         SoundManager.Instance.UpgradeVehicle();
@@ -329,9 +330,6 @@ public class Upgrade : MonoBehaviour
             return;
         }
         AchievementControl.instance.ReportValueAchievement(achivementList[CarModel.s_CurrentCarModel].category[2]);
-        // Set only after the achievement check. A car with no achievement entry returns before
-        // reaching this.
-        m_IsUpgrade = true;
     }
 
     /// <summary>
@@ -390,6 +388,7 @@ public class Upgrade : MonoBehaviour
     /// </summary>
     void UpgradeTurret()
     {
+        m_IsUpgrade = true;
         CarModel.carUpgradeInfoJson.upgradeInfo[CarModel.s_CurrentCarModel].special += 1;
         Profile.Instance.SaveCarUpgradeInfo();
         SoundManager.Instance.UpgradeVehicle();
@@ -398,7 +397,6 @@ public class Upgrade : MonoBehaviour
             return;
         }
         AchievementControl.instance.ReportValueAchievement(achivementList[CarModel.s_CurrentCarModel].category[3]);
-        m_IsUpgrade = true;
     }
 
     /// <summary>
