@@ -24,8 +24,8 @@ public class IntroGame : MonoBehaviour
 		count = 0;
 		m_Animator = GetComponent<Animator>();
 		m_SpriteRender = GetComponent<SpriteRenderer>();
-		// Start schedules this again after OnEnable already has, so two repeats can run at once
-		// until the object is disabled.
+		// OnEnable has already scheduled this; that schedule is dropped so only one repeat runs.
+		CancelInvoke("RandomeAnimation");
 		InvokeRepeating("RandomeAnimation", 4, 4);
 	}
 
