@@ -87,9 +87,7 @@ public class PanelEvent : UIPanelCommon
         {
             tabContent[1].content.list[i].imgIconUser.texture = missionIcon[i];
             MissionInfo missionInfo = EventController.s_MissionList[i];
-            // IsMissionDone reads missionInfo directly, so this line throws if the mission is null
-            // and not available.
-            if ((missionInfo != null && missionInfo.isAvailable) || IsMissionDone(missionInfo))
+            if (missionInfo != null && (missionInfo.isAvailable || IsMissionDone(missionInfo)))
             {
                 int level = EventController.s_MissionList[i].currentLevel;
                 tabContent[1].content.list[i].txtName.text = missionInfo.description;
