@@ -79,15 +79,18 @@ public class CarModel : MonoBehaviour
         int i;
         for (i = 0; i < mainWeaponLevel.Length; i++)
         {
-            mainWeaponLevel[i].gameObject.SetActive(false);
+            if (mainWeaponLevel[i] != null)
+                mainWeaponLevel[i].gameObject.SetActive(false);
         }
         for (i = 0; i < sideWeaponLevel.Length; i++)
         {
-            sideWeaponLevel[i].gameObject.SetActive(false);
+            if (sideWeaponLevel[i] != null)
+                sideWeaponLevel[i].gameObject.SetActive(false);
         }
         for (i = 0; i < armorLevel.Length; i++)
         {
-            armorLevel[i].gameObject.SetActive(false);
+            if (armorLevel[i] != null)
+                armorLevel[i].gameObject.SetActive(false);
         }
         turret.gameObject.SetActive(false);
 
@@ -107,6 +110,8 @@ public class CarModel : MonoBehaviour
             sideLevel = carUpgradeInfoJson.upgradeInfo[id].side - 1;
             armorLevelIndex = carUpgradeInfoJson.upgradeInfo[id].armor - 1;
 
+            foreach (GameObject flash in gunFire)
+                Destroy(flash);
             gunFire = new List<GameObject>();
             if (mainLevel >= 0)
             {
@@ -205,7 +210,7 @@ public class CarModel : MonoBehaviour
             droneSprite[i].gameObject.SetActive(false);
         }
         // destroyUseless removes hidden upgrade parts for good, so later Init calls on this
-        // instance cannot show them again.
+        // instance skip them and cannot show them again.
         if (destroyUseless)
         {
             DestroyInactive(mainWeaponLevel);
