@@ -29,6 +29,9 @@ public class CarShopItem : MonoBehaviour {
 		if(specialCondition.IsDone()) {
 			SetUpBuyButton();
 		}
+		if(callBack != null) {
+			callBack();
+		}
 	}
 
 	/// <summary>

@@ -72,7 +72,7 @@ public class SpriteFromAssetBunlde : MonoBehaviour
     /// </summary>
     public void ActiveGameObject()
     {
-        var isActive = gameObject.activeInHierarchy;
+        var isActive = gameObject.activeSelf;
 
         if(!preventAutoActive)
         {

@@ -63,7 +63,8 @@ public class UICharacterTalk : MonoBehaviour
 
     private void AnimHide()
     {
-        anim.SetTrigger("Hide");
+        if (anim)
+            anim.SetTrigger("Hide");
         chatbox.SetActive(false);
     }
 
