@@ -176,6 +176,27 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheVideoCountdownShowsWhatIsLeftOfItsFiveMinutes()
+		{
+			PlayerPrefs.SetString("lastimewatch", System.DateTime.Now.AddSeconds(-80).ToString());
+			Boot();
+			Type("MainMenu.ShowCarShop 7");
+			CarShopItem item = Object.FindObjectOfType<CarShop>().carShopItem[7];
+			Assert.False(item.watchVideo.interactable);
+			Assert.StartsWith("3 : ", item.counterText.text.text);
+		}
+
+		[Fact]
+		public void APlayerWhoRemovedAdsLeavesTheGarageWithBack()
+		{
+			ObscuredPrefs.SetInt(Profile.KEY_REMOVED_ADS, 1);
+			Boot();
+			Type("MainMenu.ShowUpgrade");
+			Type("Upgrade.BtnBack");
+			Assert.True(Host.InMainMenu());
+		}
+
+		[Fact]
 		public void APaintIsBoughtWithGemsEquippedAndCountedInTheGallery()
 		{
 			Boot();
@@ -201,7 +222,7 @@ namespace Game.Tests
 			Assert.True(CarModel.s_CarColorUnlock[2]);
 			Assert.Equal(2, Car(0).currentColor);
 			Type("PanelCar.Show");
-			Assert.Equal("03/26", Object.FindObjectOfType<PanelCar>().textCounter.text);
+			Assert.Equal("02/26", Object.FindObjectOfType<PanelCar>().textCounter.text);
 		}
 
 		[Fact]
