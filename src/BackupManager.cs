@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using Firebase;
 using Firebase.Database;
+using Firebase.Extensions;
 using ObserverFramework;
 
 public class BackupManager : SingletonParent<BackupManager>
@@ -65,9 +66,9 @@ public class BackupManager : SingletonParent<BackupManager>
 		if (id == string.Empty) {
 			return;
 		}
-		s_Database.Child (ROOT_NODE).Child (id).GetValueAsync ().ContinueWith (task => {
+		s_Database.Child (ROOT_NODE).Child (id).GetValueAsync ().ContinueWithOnMainThread (task => {
 			if (task.IsFaulted) {
-
+				NotifyInfo.Instance.SetInfo ("Notice : ", "cannot load your data from server", ".", true, true);
 			} else if (task.IsCompleted) {
 				DataSnapshot snapshot = task.Result;
 				if (!snapshot.Exists) {

@@ -1,4 +1,4 @@
-// Stand-in for the Firebase App SDK for Unity (Firebase, Firebase.Unity.Editor): one default app whose dependencies are always available.
+// Stand-in for the Firebase App SDK for Unity (Firebase, Firebase.Unity.Editor, Firebase.Extensions): one default app whose dependencies are always available; continuations on the main thread run in the next frame.
 using System;
 using System.Threading.Tasks;
 
@@ -55,6 +55,23 @@ namespace Firebase.Unity.Editor
 		public static void SetEditorDatabaseUrl(this FirebaseApp app, string databaseUrl)
 		{
 			app.Options.DatabaseUrl = new Uri(databaseUrl);
+		}
+	}
+}
+
+namespace Firebase.Extensions
+{
+	public static class TaskExtension
+	{
+		public static Task ContinueWithOnMainThread<T>(this Task<T> task, Action<Task<T>> continuation)
+		{
+			var done = new TaskCompletionSource<bool>();
+			task.ContinueWith(t => UnityEngine.Engine.Post(() =>
+			{
+				continuation(t);
+				done.SetResult(true);
+			}));
+			return done.Task;
 		}
 	}
 }
