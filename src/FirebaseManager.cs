@@ -89,6 +89,7 @@ public class FirebaseManager:MonoBehaviour
 			Debug.Log ("Base URL = " + storageBucket);
 		}
 		m_Storage = FirebaseStorage.DefaultInstance;
+		m_Auth = FirebaseAuth.DefaultInstance;
 		m_RootRef = m_Storage.GetReferenceFromUrl (storageBucket);
 		logged = m_RootRef != null;
 	}

@@ -14,6 +14,8 @@ namespace Firebase.Auth
 		{
 		}
 
+		public static FirebaseAuth DefaultInstance { get; } = new FirebaseAuth();
+
 		public void SignOut()
 		{
 		}
