@@ -155,14 +155,19 @@ public class CrossPromotionController : SingletonTemplate<CrossPromotionControll
             Debug.Log("Invalid file name : " + namefile);
             yield break;
         }
-        // The stored value is keyed by the version number itself.
-        if (version > PlayerPrefs.GetInt(KEYIMAGE + version, 0) || !IsExistsPathDownload(namefile))
+        // The stored value is the version last fetched for this title.
+        if (version > PlayerPrefs.GetInt(KEYIMAGE + namefile, 0) || !IsExistsPathDownload(namefile))
         {
-            PlayerPrefs.SetInt(KEYIMAGE + version, version);
             WWW wwwFile = new WWW(url);
 
             while (!wwwFile.isDone)
                 yield return new WaitForEndOfFrame();
+
+            if (wwwFile.error != null)
+            {
+                wwwFile.Dispose();
+                yield break;
+            }
 
             if (!System.IO.Directory.Exists(GetPath(string.Empty)))
             {
@@ -175,6 +180,7 @@ public class CrossPromotionController : SingletonTemplate<CrossPromotionControll
             }
 
             System.IO.File.WriteAllBytes(GetPath(namefile), wwwFile.bytes);
+            PlayerPrefs.SetInt(KEYIMAGE + namefile, version);
             yield return new WaitForEndOfFrame();
             wwwFile.Dispose();
         }

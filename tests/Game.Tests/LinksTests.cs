@@ -51,6 +51,29 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void APromotionImageThatFailedToDownloadIsFetchedAtTheNextStart()
+		{
+			string content = Engine.ServerContentPath, copy = Path.Combine(Application.persistentDataPath, "..", "content");
+			foreach (string f in Directory.GetFiles(content, "*", SearchOption.AllDirectories))
+			{
+				string to = Path.Combine(copy, Path.GetRelativePath(content, f));
+				Directory.CreateDirectory(Path.GetDirectoryName(to));
+				File.Copy(f, to);
+			}
+			string image = Path.Combine(copy, "web", "promotion.example", "images", "tankrush.png");
+			File.Move(image, image + ".gone");
+			Engine.ServerContentPath = copy;
+			try
+			{
+				Boot();
+				File.Move(image + ".gone", image);
+				Restart();
+				Assert.Equal(File.ReadAllBytes(image), File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "Tank Rush")));
+			}
+			finally { Engine.ServerContentPath = content; }
+		}
+
+		[Fact]
 		public void FirstLaunchSchedulesTheDailyNotificationAndQuittingWithGasMissingTheGasPush()
 		{
 			Boot();
