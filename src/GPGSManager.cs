@@ -99,7 +99,12 @@ public class GPGSManager : Singleton<GPGSManager>
     public void RequestInterstitial()
     {
         Debug.Log("RequestInterstitial");
+        if (m_Interstitial != null)
+        {
+            m_Interstitial.Destroy();
+        }
         m_Interstitial = new InterstitialAd(m_InterstitialId);
+        m_Interstitial.OnAdClosed += HandleInterstitialClosed;
         m_Interstitial.LoadAd(CreateAdRequest());
     }
 

@@ -287,7 +287,14 @@ namespace Plugin{
             string adUnitId = "unexpected_platform";
 #endif
             // Khoi tao InterstitialAd
+            if (this.interstitial != null)
+            {
+                this.interstitial.Destroy();
+            }
             this.interstitial = new InterstitialAd(adUnitId);
+            this.interstitial.OnAdLoaded += HandleInterstitialLoaded;
+            this.interstitial.OnAdFailedToLoad += HandleInterstitialFailedToLoad;
+            this.interstitial.OnAdClosed += HandleInterstitialClosed;
 
 
 

@@ -61,6 +61,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void EveryThirdCountShowsAnInterstitialAndTheNextOneLoadsWhenItCloses()
+		{
+			Boot();
+			GoogleMobileAds.Api.InterstitialAd shown = Plugin.AdmobController.instance.interstitial;
+			for (int i = 0; i < 3; i++)
+				Type("AdmobController.CountInterstitial");
+			Assert.False(shown.IsLoaded());
+			Assert.True(Plugin.AdmobController.instance.interstitial.IsLoaded());
+		}
+
+		[Fact]
 		public void WithAdsRemovedVideosFallBackToUnityAds()
 		{
 			ObscuredPrefs.SetInt(Profile.KEY_REMOVED_ADS, 1);
