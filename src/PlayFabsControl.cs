@@ -220,11 +220,10 @@ public class PlayFabsControl : MonoBehaviour {
 	int ConvertCompareInteger(string bundleVersion)
 	{
 		string[] digits = bundleVersion.Split ('.');
-		// Joins the first three dot-separated parts with no padding, so "1.2.10" becomes 1210 and
-		// "1.3.0" becomes 130. Fewer than three parts throws, and parts that are not digits make
+		// Weighs the first three dot-separated parts, so "1.2.10" becomes 1002010 and "1.3.0"
+		// becomes 1003000. Fewer than three parts throws, and parts that are not digits make
 		// int.Parse throw.
-		string bundleVersion2 = digits [0] + digits [1] + digits [2];
-		return int.Parse (bundleVersion2);
+		return int.Parse (digits [0]) * 1000000 + int.Parse (digits [1]) * 1000 + int.Parse (digits [2]);
 	}
 
 	void ActionGetTitleData(Dictionary<string,string> lstDictionary)

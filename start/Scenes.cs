@@ -169,6 +169,7 @@ namespace Start
 			notify.crossPromotionItem.transform.SetParent(notify.panelCrossPromotion.transform, false);
 			notify.panelCrossPromotion.SetActive(false);
 			notify.panelQuitGame.SetActive(false);
+			notify.panelUpdate.SetActive(false);
 			notify.notificationObject.transform.SetParent(scene.Child<Transform>(notify, "notice"), false);
 			notify.TxtDescription.transform.SetParent(notify.notificationObject.transform, false);
 			notify.notificationObject.SetActive(false);
