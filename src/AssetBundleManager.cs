@@ -210,6 +210,7 @@ public class AssetBundleManager : SingletonTemplate<AssetBundleManager>
                 catch (Exception ex)
                 {
                     Debug.LogError("Error with Assetbundle config JSON : " + ex.Message);
+                    listServerAssetBundle = null;
                 }
                 www.Dispose();
 
