@@ -239,6 +239,7 @@ public class FacebookManager : MonoBehaviour {
 
 		// JPEG quality 65 keeps the upload small.
 		byte[] screenshot = tex.EncodeToJPG(65);
+		Destroy(tex);
 
 		var wwwForm = new WWWForm();
 		wwwForm.AddBinaryData("image", screenshot, "Screenshot.jpg");

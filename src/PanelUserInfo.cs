@@ -280,10 +280,14 @@ public class PanelUserInfo : UIPanelCommon
         Debug.Log(result.RawResult);
 
         var dict = result.ResultDictionary;
+        if (!string.IsNullOrEmpty(result.Error) || dict == null)
+        {
+            return;
+        }
         Debug.Log("Profile: first name: " + dict["first_name"]);
         Debug.Log("Profile: last name: " + dict["last_name"]);
         Debug.Log("Profile: id: " + dict["id"]);
-        Debug.Log("Profile: email: " + dict["email"]);
+        Debug.Log("Profile: email: " + (dict.ContainsKey("email") ? dict["email"] : string.Empty));
     }
 
     #endregion

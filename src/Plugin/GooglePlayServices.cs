@@ -93,8 +93,8 @@ namespace Plugin
         public void IncrementingReportAchievement(string achievementId, double progress)
         {
 
-            // Each call adds a fixed 5 steps to an incremental achievement.
-            PlayGamesPlatform.Instance.IncrementAchievement(achievementId, 5, success =>
+            // Each call adds the given number of steps to an incremental achievement.
+            PlayGamesPlatform.Instance.IncrementAchievement(achievementId, (int)progress, success =>
             {
 
             });
