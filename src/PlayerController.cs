@@ -1239,7 +1239,8 @@ public class PlayerController : MonoBehaviour
       case PowerType.Immortal:
         m_ImmortalTime -= Time.deltaTime;
         powerBar.fillAmount = m_ImmortalTime / m_NitroDuration;
-        if (m_ImmortalTime <= 0)
+        // Immortality outlasts the nitro by the blast's 0.1 seconds; the nitro stops once.
+        if (m_ImmortalTime <= 0 && m_Immortal > 1)
         {
           StopImmortalMode();
         }

@@ -95,7 +95,7 @@ public class PoolManager : MonoBehaviour {
 				if (prefabParticles.id > 0)
 				if (m_PoolObject[(int)prefabParticles.id] == null)
 				{
-					GameObject[] realList = new GameObject[MAX_POOL_PER_OBJ];
+					GameObject[] realList = new GameObject[Math.Max(MAX_POOL_PER_OBJ, total)];
 					// job spawn	
 					for(int i=0; i < total; i++)
 					{
@@ -169,8 +169,9 @@ public class PoolManager : MonoBehaviour {
 		GameObject go = Instantiate(objList [0]) as GameObject;
 		go.transform.parent = this.transform;
 		go.SetActive(false);
-		// The list holds MAX_POOL_PER_OBJ slots; once amount reaches 50, this write runs past the
-		// end of the array.
+		// The list starts with MAX_POOL_PER_OBJ slots and doubles when every slot is filled.
+		if (m_PoolObject[index].amount == objList.Length)
+			Array.Resize(ref m_PoolObject[index].list, objList.Length * 2);
 		m_PoolObject[index].list[m_PoolObject[index].amount] = go;
 		m_PoolObject[index].amount++;
 		return go;

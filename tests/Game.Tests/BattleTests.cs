@@ -171,6 +171,25 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void NitroEndsWithOneBlast()
+		{
+			StartRun();
+			Type("PlayerController.StartImmortalMode");
+			RunUntil(() => !Player.IsImmortalMode(), 900);
+			Assert.Equal(1, Active(PoolObject.ImmortalExplosion));
+		}
+
+		[Fact]
+		public void APoolGrowsPastFiftyBusyObjects()
+		{
+			StartRun();
+			int busy = Active(PoolObject.TextScore);
+			for (int i = 0; i < 60; i++)
+				Assert.NotNull(PoolManager.Instance.GetFreeObject(PoolObject.TextScore, Vector3.zero));
+			Assert.Equal(busy + 60, Active(PoolObject.TextScore));
+		}
+
+		[Fact]
 		public void TheCarDiesAndARevivePaysAGemAndBringsItBackWithNitro()
 		{
 			ObscuredPrefs.SetInt(Profile.KEY_GEM, 10);
