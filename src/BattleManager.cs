@@ -124,7 +124,7 @@ public class BattleManager : MonoBehaviour
     /// </summary>
     void Awake()
     {
-        if (m_Instance == null)
+        if (m_Instance == null || m_Instance == this)
         {
             m_Instance = this;
             DontDestroyOnLoad(this);
@@ -416,7 +416,7 @@ public class BattleManager : MonoBehaviour
 
         if (CountSpeedLevel > 12)
         {
-            CountSpeedLevel = 12;
+            CountSpeedLevel = 13;
             return;
         }
         CountSpeedLevel++;
