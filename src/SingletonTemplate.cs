@@ -11,7 +11,7 @@ public class SingletonTemplate<T> : MonoBehaviour where T : Object
             if (m_Instance == null)
             {
                 m_Instance = FindObjectOfType<T>();
-                DontDestroyOnLoad(m_Instance as GameObject);
+                DontDestroyOnLoad(m_Instance);
             }
 
             return m_Instance;
