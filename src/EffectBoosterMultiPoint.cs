@@ -17,7 +17,7 @@ public class EffectBoosterMultiPoint : EffectBooster
     public Color[] colors;
 
     /// <summary>
-    /// Static, so the divisor used on disable is the last value rolled by any instance.
+    /// The value rolled since the last disable, or 1 when none was rolled.
     /// </summary>
     private static ObscuredInt m_RandomIndex = 1;
 
@@ -92,13 +92,16 @@ public class EffectBoosterMultiPoint : EffectBooster
     void WaitForReset()
     {
         GameConfig.NUMBER_MULTI_POINT = 1;
-        // Divides by the last rolled value; if disabled before any roll, the divisor is still the
-        // previous (or initial 1) value.
+        // Divides by the value rolled in this use; if disabled before the roll, the divisor is 1.
         PlayerController.Instance.MulFactor = PlayerController.Instance.MulFactor / m_RandomIndex;
+        m_RandomIndex = 1;
     }
 
     void OnDisable()
     {
+        // The text shows only while the reveal runs; cut short, it would leave the game slowed.
+        if (textMesh.gameObject.activeSelf)
+            SetTimeScale(1f);
         WaitForReset();
     }
 }

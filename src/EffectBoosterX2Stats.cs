@@ -23,6 +23,8 @@ public class EffectBoosterX2Stats : EffectBooster
         m_CurrentCar = CarModel.s_CurrentCarModel;
         // Tracks parts already on (or null) so turning off leaves them as they were.
         m_IndexesActived = new bool[carObjects[m_CurrentCar].objs.Length];
+        for (int i = 0; i < m_IndexesActived.Length; i++)
+            m_IndexesActived[i] = carObjects[m_CurrentCar].objs[i] == null || carObjects[m_CurrentCar].objs[i].activeInHierarchy;
         StartCoroutine(ArrangeItems());
     }
 
@@ -62,6 +64,9 @@ public class EffectBoosterX2Stats : EffectBooster
 
     void OnDisable()
     {
+        // A pop-in cut short leaves the game at the booster's time scale.
+        if (Time.timeScale == m_DeltaTime)
+            SetTimeScale(1f);
         TurnOffItems();
     }
 }
