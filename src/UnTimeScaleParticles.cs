@@ -20,5 +20,10 @@ public class UnTimeScaleParticles : MonoBehaviour
             // At time scale 0 this is the only thing moving them.
             m_MyParticle.Simulate(Time.unscaledDeltaTime, true, false);
         }
+        else if (m_MyParticle.isPaused)
+        {
+            // Simulate leaves the system paused; it plays on once time runs normally.
+            m_MyParticle.Play();
+        }
     }
 }

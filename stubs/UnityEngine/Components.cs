@@ -36,12 +36,13 @@ namespace UnityEngine
 
 	public class ParticleSystem : Component
 	{
-		[NonSerialized] bool m_Playing;
-		public void Play() { m_Playing = true; }
+		[NonSerialized] bool m_Playing, m_Paused;
+		public bool isPaused { get { return m_Paused; } }
+		public void Play() { m_Playing = true; m_Paused = false; }
 		public void Play(bool withChildren) { Play(); }
-		public void Stop() { m_Playing = false; }
+		public void Stop() { m_Playing = false; m_Paused = false; }
 		public void Stop(bool withChildren) { Stop(); }
-		public void Simulate(float t, bool withChildren, bool restart) { }
+		public void Simulate(float t, bool withChildren, bool restart) { m_Paused = true; }
 	}
 
 	public class Camera : Behaviour
