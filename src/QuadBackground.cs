@@ -102,6 +102,7 @@ public class QuadBackground : MonoBehaviour
 		m_Material = render.material;
 		m_Offset = 0f;
 		m_CountDowntToEffect = Random.Range(12f, 20f);
+		m_StartEffect = false;
 		if (effect.Length > 0)
 		{
 			ParticleSystem[] array = effect;
@@ -152,7 +153,7 @@ public class QuadBackground : MonoBehaviour
 		{
 			if (!m_StartEffect)
 			{
-				if ((bool)effect[(int)m_CurrentRoad])
+				if ((int)m_CurrentRoad < effect.Length && (bool)effect[(int)m_CurrentRoad])
 				{
 					effect[(int)m_CurrentRoad].Play(false);
 				}
@@ -162,7 +163,7 @@ public class QuadBackground : MonoBehaviour
 		else if (m_CountDowntToEffect < 0f)
 		{
 			m_CountDowntToEffect = Random.Range(15f, 25f);
-			if ((bool)effect[(int)m_CurrentRoad])
+			if ((int)m_CurrentRoad < effect.Length && (bool)effect[(int)m_CurrentRoad])
 			{
 				effect[(int)m_CurrentRoad].Stop(false);
 			}
