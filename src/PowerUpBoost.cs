@@ -15,9 +15,9 @@ public class PowerUpBoost : MonoBehaviour
 	private void OnTriggerEnter2D(Collider2D collider)
 	{
 		bool flag = collider.gameObject.layer == 9;
-		bool flag2 = collider.gameObject.layer == (int)layerRocket;
-		bool flag3 = collider.gameObject.layer == (int)layerRoadObstacle;
-		bool flag4 = collider.gameObject.layer == (int)LayerChopper;
+		bool flag2 = ((1 << collider.gameObject.layer) & layerRocket) != 0;
+		bool flag3 = ((1 << collider.gameObject.layer) & layerRoadObstacle) != 0;
+		bool flag4 = ((1 << collider.gameObject.layer) & LayerChopper) != 0;
 		if (flag || flag2 || flag3 || flag4)
 		{
 			Enemy component = collider.gameObject.GetComponent<Enemy>();
