@@ -348,6 +348,7 @@ public class SoundManager : MonoBehaviour
         // The source stays disabled while its clip is swapped, and it is re-enabled one frame
         // later.
         m_BgMusic.enabled = false;
+        m_BgMusic.loop = loop;
         SetMusicVolume(BattleManager.Instance.GetValueMusic());
 
         string assetname = GetAssetName(type);
