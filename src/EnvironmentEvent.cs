@@ -44,7 +44,7 @@ public class EnvironmentEvent : MonoBehaviour
         int r = Random.Range(0, s_CurrentParticle.particles.Length);
         if (r == m_CurrentParticleID)
         {
-            m_CurrentParticleID = (r + 1) < s_CurrentParticle.particles.Length ? (r + 1) : r - 1;
+            m_CurrentParticleID = (r + 1) < s_CurrentParticle.particles.Length ? (r + 1) : Mathf.Max(r - 1, 0);
             s_CurrentParticle.particles[r].gameObject.SetActive(false);
             s_CurrentParticle.particles[m_CurrentParticleID].gameObject.SetActive(true);
         }
