@@ -262,8 +262,8 @@ public class GamePause : MonoBehaviour
     }
 
     /// <summary>
-    /// Counts 3, 2, 1 on screen, then resumes. Each pass takes off 0.015 s however long the frame
-    /// lasted, so 200 passes make 3 s and the shown number drops about every 67 passes.
+    /// Counts 3, 2, 1 on screen, then resumes. Each pass lasts a frame and takes off that frame's
+    /// real time, so the count takes 3 s and the shown number drops every second.
     /// </summary>
     IEnumerator CountWait()
     {
@@ -279,8 +279,8 @@ public class GamePause : MonoBehaviour
         txtCountWait.gameObject.SetActive(true);
         while (countTime > 0)
         {
-            countTime -= 0.015f;
-            countWait -= 0.015f;
+            countTime -= Time.unscaledDeltaTime;
+            countWait -= Time.unscaledDeltaTime;
             if (countWait <= 0)
             {
                 countWait = 1f;
