@@ -218,11 +218,11 @@ public class BossCruiser : EnemyBoss {
     public override void ReceiveDamage(int damage)
     {
         base.ReceiveDamage(damage);
-        // Health ratio 0..1; the laser phase holds at 0.5 and up, the head opens once in 0.3..0.5.
+        // Health ratio 0..1; the laser phase holds at 0.5 and up, the head opens once below 0.5.
         float percentDamage = (float)m_CurrentHealth / (float)m_Health;
         if (percentDamage >= .5f) {
             isFireLazer = true;
-        } else if (percentDamage >= .3f) {
+        } else {
             isFireLazer = false;
             // The flag blocks a second OpenHead, since every hit in this range reaches here.
             if (!m_IsOpenHead)  {

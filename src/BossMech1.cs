@@ -203,13 +203,14 @@ public class BossMech1 : EnemyBoss
 		m_isDuringStand = false;
 		StartCoroutine(Fly(mode2Position.position, false));
 		bossMech.anim.SetTrigger(MECH_MODE2);
-		// Standing resumes after 2 seconds even if the flight has not ended; Fly sets standing
-		// false when it ends.
+		// Standing resumes after 2 seconds even if the flight has not ended; the flight's end leaves
+		// it as it is.
 		this.Invoke("Switched", 2f);
 	}
 
 	IEnumerator MoveToFront(Vector3 pos)
 	{
+		isStarting = true;
 		m_Animator.SetTrigger(MECH_FLY);
 		// Lerping from the current position with a growing t eases in fast; step assumes a start
 		// distance above zero.
@@ -242,7 +243,10 @@ public class BossMech1 : EnemyBoss
 		m_Animator.SetTrigger(MECH_STAND);
 		yield return new WaitForFixedUpdate();
 		bossMech.transform.position = pos;
-		m_isDuringStand = standing;
+		// A flight that does not end standing leaves standing to its caller.
+		if (standing) {
+			m_isDuringStand = true;
+		}
 	}
 
 	private void Look()

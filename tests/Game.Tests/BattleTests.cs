@@ -486,6 +486,47 @@ namespace Game.Tests
 			Assert.False(enemies.boss.gameObject.activeInHierarchy);
 		}
 
+		/// <summary>Spawns the boss of the given index, as the boss distance does.</summary>
+		static EnemyBoss SpawnBoss(int boss)
+		{
+			DataManager.s_Instance.bossStatus.currentBoss = boss;
+			Type("EnemyGenerator.SpawnBoss");
+			return EnemyGenerator.Instance.boss;
+		}
+
+		[Fact]
+		public void TheCruiserOpensItsHeadWhenOneHitTakesItFromAboveHalfToBelowAThird()
+		{
+			StartRun();
+			EnemyBoss cruiser = SpawnBoss(3);
+			Assert.IsType<BossCruiser>(cruiser);
+			HealthBar bar = cruiser.GetComponentInChildren<HealthBar>();
+			cruiser.ReceiveDamage(5500);
+			Assert.InRange(bar.GetPercent(), 0.01f, 0.29f);
+			Assert.Contains("SetInteger Mode 1", cruiser.GetComponent<Animator>().Calls);
+			RunUntil(() => ((BossCruiser)cruiser).aniCanon.Calls.Contains("SetTrigger Fire"), 150);
+		}
+
+		[Fact]
+		public void TheMechHoldsFireThroughItsEntranceAndSlashesAfterItsLongFlightAtHalfHealth()
+		{
+			StartRun();
+			EnemyBoss mech = SpawnBoss(2);
+			Assert.IsType<BossMech1>(mech);
+			Animator anim = mech.GetComponent<Animator>();
+			RunUntil(() => anim.Calls.Contains("SetTrigger Stand"), 150);
+			Assert.DoesNotContain("SetTrigger Fire", anim.Calls);
+			Type("frames 60");
+			Assert.Contains("SetTrigger Fire", anim.Calls);
+
+			int hit = anim.Calls.Count;
+			mech.ReceiveDamage(4000);
+			Assert.InRange(mech.GetComponentInChildren<HealthBar>().GetPercent(), 0.2f, 0.5f);
+			RunUntil(() => anim.Calls.Skip(hit).Contains("SetTrigger Stand"), 300);
+			int landed = anim.Calls.Count;
+			RunUntil(() => anim.Calls.Skip(landed).Any(c => c.StartsWith("SetTrigger Slice")), 90);
+		}
+
 		[Fact]
 		public void TheRivalJustAboveOnTheLeaderboardDrivesInAndDropsGemsWhenBeaten()
 		{
