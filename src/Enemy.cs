@@ -328,9 +328,9 @@ public class Enemy : MonoBehaviour, ISilentDamaged
                         if(m_Rigidbody2D != null)
                             m_Rigidbody2D.velocity = new Vector2(0f, 0.7f);
                     }
-                    // With a shield stack the enemy dies even after the 100 damage above, but the
+                    // With a shield stack an enemy the crash has not killed dies too, but the
                     // player's GetDamage call still follows.
-                    if (PlayerController.Instance.HasShieldStack())
+                    if (PlayerController.Instance.HasShieldStack() && gameObject.activeSelf)
                     {
                         Die();
                     }

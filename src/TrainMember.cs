@@ -70,10 +70,14 @@ public class TrainMember : Enemy {
             } else {
                 ReceiveDamage(0, false);
             }
-            // A shield stack makes the car die; without one the player takes 10000 damage.
+            // A shield stack makes the car die, unless the crash has already killed it; without
+            // one the player takes 10000 damage.
             if (PlayerController.Instance.HasShieldStack())
             {
-                Die();
+                if (gameObject.activeSelf)
+                {
+                    Die();
+                }
             }else {
                 PlayerController.Instance.GetDamage(10000);
             }

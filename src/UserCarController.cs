@@ -101,9 +101,9 @@ public class UserCarController : MonoBehaviour
 				Invoke("MoveDown", 1f);
 			}
 			
-			// A shield stack kills the car whatever the hit angle, and Die can run twice for one
-			// crash.
-			if(PlayerController.Instance.HasShieldStack())
+			// A shield stack kills the car whatever the hit angle, unless the crash has already
+			// killed it.
+			if(PlayerController.Instance.HasShieldStack() && gameObject.activeSelf)
             {
                 Die();
             }

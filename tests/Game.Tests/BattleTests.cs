@@ -528,7 +528,43 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheRivalJustAboveOnTheLeaderboardDrivesInAndDropsGemsWhenBeaten()
+		public void AnEnemyRammedSideOnUnderAShieldDiesOnce()
+		{
+			StartRun();
+			RunUntil(() => EnemyGenerator.Instance.m_Enemies.Count > 0, 90);
+			Player.BoosterShield();
+			GameObject enemy = EnemyGenerator.Instance.m_Enemies[0];
+			long kills = Info.enemyKilled;
+			int destroyed = EnemyGenerator.Instance.totalEnemyDestroy;
+			enemy.transform.position = Player.transform.position;
+			Type("frames 2");
+			Assert.False(enemy.activeSelf);
+			Assert.Equal(kills + 1, (long)Info.enemyKilled);
+			Assert.Equal(destroyed + 1, EnemyGenerator.Instance.totalEnemyDestroy);
+		}
+
+		[Fact]
+		public void ATrainRammedUnderAShieldIsDestroyedOnce()
+		{
+			PlayerPrefs.SetInt(Profile.KEY_CURRENT_ROAD, (int)RoadEnum.TrainRail);
+			ObscuredPrefs.SetBool("IsSetRoadFist", true);
+			StartRun();
+			Start.Program.FramesPerCommand = 0;
+			for (int i = 0; i < 11 && Active(PoolObject.Train) == 0; i++)
+				Type("EnemyGenerator.SpawnTrain");
+			Start.Program.FramesPerCommand = 30;
+			Train train = PoolManager.Instance.GetListObjectById(PoolObject.Train).list.First(o => o.activeSelf).GetComponent<Train>();
+			Player.BoosterShield();
+			long kills = Info.enemyKilled;
+			train.transform.position += Player.transform.position - train.trainFirst.transform.position;
+			Type("frames 2");
+			Assert.False(train.trainFirst.gameObject.activeSelf);
+			Assert.Equal(1, EnemyGenerator.Instance.totalTrainDestroy);
+			Assert.Equal(kills + 1, (long)Info.enemyKilled);
+		}
+
+		/// <summary>A rival scores 150 to the player's 100 on the leaderboard; the run starts and the rival drives in.</summary>
+		EnemyUserManager RivalDrivesIn()
 		{
 			Boot();
 			PlayFabServerStandIn.SetStatistic(PlayFabsControl.s_Instance.CustomIDLogin, PlayFabsControl.HIGH_SCORE_KEY, 100);
@@ -543,6 +579,13 @@ namespace Game.Tests
 			Assert.Equal("Rival", rival.txtNameUser.text);
 			Type("InGameManager.HideTutorialPlay");
 			RunUntil(() => rival.userCar.activeSelf, 60);
+			return rival;
+		}
+
+		[Fact]
+		public void TheRivalJustAboveOnTheLeaderboardDrivesInAndDropsGemsWhenBeaten()
+		{
+			EnemyUserManager rival = RivalDrivesIn();
 			Assert.True(rival.enemyUserWarning.activeSelf);
 			float x = rival.userCar.transform.position.x;
 			Type("press 360 300");
@@ -550,6 +593,17 @@ namespace Game.Tests
 			RunUntil(() => !rival.userCar.activeSelf, 300);
 			Assert.False(EnemyGenerator.Instance.deleteCar.activeSelf);
 			Assert.Equal(2, Active(PoolObject.PickupGem));
+		}
+
+		[Fact]
+		public void TheRivalRammedSideOnUnderAShieldCountsOneKill()
+		{
+			EnemyUserManager rival = RivalDrivesIn();
+			Player.BoosterShield();
+			rival.userCar.transform.position = Player.transform.position;
+			Type("frames 2");
+			Assert.False(rival.userCar.activeSelf);
+			Assert.Equal(1, AchievementControl.instance.GetAchievementObject(AchievementCategory.Killplayer).valueCheck);
 		}
 	}
 }
