@@ -278,7 +278,10 @@ public class Enemy : MonoBehaviour, ISilentDamaged
         }
 
         float percent = (float)m_CurrentHealth / m_Health;
-        m_HealthBar.SetCurrentPercent(percent);
+        if (m_HealthBar != null)
+        {
+            m_HealthBar.SetCurrentPercent(percent);
+        }
         if (m_CurrentHealth <= 0 && noEffect == true)
         {
             NoEffectDie();
@@ -600,7 +603,10 @@ public class Enemy : MonoBehaviour, ISilentDamaged
         }
 
         float percent = (float)m_CurrentHealth / m_Health;
-        m_HealthBar.SetCurrentPercent(percent);
+        if (m_HealthBar != null)
+        {
+            m_HealthBar.SetCurrentPercent(percent);
+        }
         if (m_CurrentHealth <= 0)
         {
             NoEffectDie();

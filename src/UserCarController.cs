@@ -124,7 +124,10 @@ public class UserCarController : MonoBehaviour
 		}
 
 		float percent = (float)m_CurrentHealth / hpMax;
-		m_HealthBar.SetCurrentPercent(percent);
+		if (m_HealthBar)
+		{
+			m_HealthBar.SetCurrentPercent(percent);
+		}
 
 		if (m_CurrentHealth <= 0)
 		{
