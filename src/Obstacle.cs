@@ -31,7 +31,7 @@ public class Obstacle : MonoBehaviour {
 
     public void Init(float speed = 0)
     {
-        transform.rotation = new Quaternion(0f, 0f, 0f, 0f);
+        transform.rotation = Quaternion.identity;
         SetSpeed(speed);
     }
 
@@ -49,7 +49,10 @@ public class Obstacle : MonoBehaviour {
                 Destroy();
             }
             other.gameObject.GetComponent<PlayerController>().Die();
-            Destroy();
+            if (gameObject.activeSelf)
+            {
+                Destroy();
+            }
         }
     }
     
