@@ -276,7 +276,7 @@ public class BossCruiser : EnemyBoss {
         // Keeps only the z part of the rotation so the sprite turns in the 2D plane.
         a.x = 0f;
         a.y = 0f;
-        objRotate.transform.rotation = Quaternion.Slerp(a, a, this.m_Lerp);
+        objRotate.transform.rotation = Quaternion.Slerp(objRotate.transform.rotation, a, this.m_Lerp);
     }
 
     void CanonFire() {

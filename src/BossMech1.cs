@@ -262,7 +262,7 @@ public class BossMech1 : EnemyBoss
 		Quaternion q = Quaternion.LookRotation(direction, Vector3.forward);
 		q.x = 0f;
 		q.y = 0f;
-		transform.rotation = Quaternion.Slerp(q, q, m_Lerp);
+		transform.rotation = Quaternion.Slerp(transform.rotation, q, m_Lerp);
 	}
 
 	public void Slice(int id)

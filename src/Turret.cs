@@ -69,7 +69,7 @@ public class Turret : MonoBehaviour
         Quaternion rot = Quaternion.LookRotation(dir, Vector3.forward);
         rot.x = 0;
         rot.y = 0;
-        transform.rotation = Quaternion.Slerp(rot, rot, m_Lerp);
+        transform.rotation = Quaternion.Slerp(transform.rotation, rot, m_Lerp);
     }
 
     /// <summary>
