@@ -61,7 +61,7 @@ public class TurretShadow : TurretInfo
 
 	void RotationTarget()
 	{
-		if (objTarget == null)
+		if (objTarget == null || !objTarget.activeInHierarchy)
 		{
 			m_StopFire = true;
 			// With no target the turret eases back to a rest pose and firing is held.
