@@ -173,9 +173,9 @@ public class Chopper : MonoBehaviour, ISilentDamaged
 
     public virtual void Die()
     {
-        // With factor 1 only the plain score is shown. Otherwise two labels spawn: "x<factor>" in
-        // TextScore and the total in TextMultifactor.
-        if(PlayerController.Instance.MulFactor == 1)
+        // With factor 1 and no multipoint only the plain score is shown. Otherwise two labels
+        // spawn: "x<factor>" in TextScore and the total in TextMultifactor.
+        if(PlayerController.Instance.MulFactor == 1 && !PlayerController.Instance.CheckActiveMultipoint())
         {
             GameObject textScore = PoolManager.Instance.GetFreeObject(PoolObject.TextScore, transform.position);
             textScore.GetComponentInChildren<MeshRenderer>().sortingLayerName = "UI";

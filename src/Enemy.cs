@@ -367,7 +367,7 @@ public class Enemy : MonoBehaviour, ISilentDamaged
 
     private void DieEffect()
     {
-        if (PlayerController.Instance.MulFactor == 1)
+        if (PlayerController.Instance.MulFactor == 1 && !PlayerController.Instance.CheckActiveMultipoint())
         {
             GameObject textScore = PoolManager.Instance.GetFreeObject(PoolObject.TextScore, transform.position);
             textScore.GetComponentInChildren<MeshRenderer>().sortingLayerName = "UI";
