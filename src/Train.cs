@@ -102,6 +102,7 @@ public class Train : MonoBehaviour {
             EnemyGenerator.Instance.existTrainRight = false;
         }
 
+        CancelInvoke("PlaySoundTrainMovement");
         SoundManager.Instance.StopSoundLoop();
     }
   
