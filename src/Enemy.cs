@@ -278,7 +278,10 @@ public class Enemy : MonoBehaviour, ISilentDamaged
         }
 
         float percent = (float)m_CurrentHealth / m_Health;
-        m_HealthBar.SetCurrentPercent(percent);
+        if (m_HealthBar != null)
+        {
+            m_HealthBar.SetCurrentPercent(percent);
+        }
         if (m_CurrentHealth <= 0 && noEffect == true)
         {
             NoEffectDie();
@@ -328,9 +331,9 @@ public class Enemy : MonoBehaviour, ISilentDamaged
                         if(m_Rigidbody2D != null)
                             m_Rigidbody2D.velocity = new Vector2(0f, 0.7f);
                     }
-                    // With a shield stack the enemy dies even after the 100 damage above, but the
+                    // With a shield stack an enemy the crash has not killed dies too, but the
                     // player's GetDamage call still follows.
-                    if (PlayerController.Instance.HasShieldStack())
+                    if (PlayerController.Instance.HasShieldStack() && gameObject.activeSelf)
                     {
                         Die();
                     }
@@ -364,7 +367,7 @@ public class Enemy : MonoBehaviour, ISilentDamaged
 
     private void DieEffect()
     {
-        if (PlayerController.Instance.MulFactor == 1)
+        if (PlayerController.Instance.MulFactor == 1 && !PlayerController.Instance.CheckActiveMultipoint())
         {
             GameObject textScore = PoolManager.Instance.GetFreeObject(PoolObject.TextScore, transform.position);
             textScore.GetComponentInChildren<MeshRenderer>().sortingLayerName = "UI";
@@ -600,7 +603,10 @@ public class Enemy : MonoBehaviour, ISilentDamaged
         }
 
         float percent = (float)m_CurrentHealth / m_Health;
-        m_HealthBar.SetCurrentPercent(percent);
+        if (m_HealthBar != null)
+        {
+            m_HealthBar.SetCurrentPercent(percent);
+        }
         if (m_CurrentHealth <= 0)
         {
             NoEffectDie();
