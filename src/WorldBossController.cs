@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Firebase.Database;
+using Firebase.Extensions;
 using Firebase.Unity.Editor;
 using ObserverFramework;
 using UnityEngine;
@@ -199,7 +200,7 @@ public class WorldBossController : SingletonSingle<WorldBossController>
         ResetBossSpawn();
 
         stackLoading.Push(true);
-        database.Child(BOSS_NODE).GetValueAsync().ContinueWith(task =>
+        database.Child(BOSS_NODE).GetValueAsync().ContinueWithOnMainThread(task =>
         {
             if (task.IsFaulted)
             {
@@ -242,7 +243,7 @@ public class WorldBossController : SingletonSingle<WorldBossController>
 
         database.Child(BOSS_NODE).Child(((Boss)CurrentBoss).ToString()).Child(LIST_USERS).OrderByChild(TOTAL_PERCENT_DAMAGE)
             .LimitToLast(10)
-            .GetValueAsync().ContinueWith(task =>
+            .GetValueAsync().ContinueWithOnMainThread(task =>
             {
                 if (task.IsFaulted)
                 {
@@ -290,7 +291,7 @@ public class WorldBossController : SingletonSingle<WorldBossController>
         stackLoading.Push(true);
         stackLoading.Push(true);
 
-        database.Child(BOSS_NODE).Child(currentBoss).Child(LIST_USERS).Child(userID).GetValueAsync().ContinueWith(task =>
+        database.Child(BOSS_NODE).Child(currentBoss).Child(LIST_USERS).Child(userID).GetValueAsync().ContinueWithOnMainThread(task =>
         {
             if (task.IsFaulted)
             {
@@ -329,7 +330,7 @@ public class WorldBossController : SingletonSingle<WorldBossController>
                     .Child(LIST_USERS)
                     .OrderByChild(TOTAL_PERCENT_DAMAGE)
                     .EndAt(currentUser.totalPercentDamagedDealed, currentUser.id).LimitToLast(2)
-                    .GetValueAsync().ContinueWith(t =>
+                    .GetValueAsync().ContinueWithOnMainThread(t =>
                     {
                         if (t.IsFaulted)
                         {
@@ -366,7 +367,7 @@ public class WorldBossController : SingletonSingle<WorldBossController>
                 database.Child(BOSS_NODE).Child(((Boss)CurrentBoss).ToString()).Child(LIST_USERS)
                     .OrderByChild(TOTAL_PERCENT_DAMAGE)
                     .StartAt(currentUser.totalPercentDamagedDealed, currentUser.id).LimitToFirst(2)
-                    .GetValueAsync().ContinueWith(t =>
+                    .GetValueAsync().ContinueWithOnMainThread(t =>
                     {
                         if (t.IsFaulted)
                         {
@@ -411,7 +412,7 @@ public class WorldBossController : SingletonSingle<WorldBossController>
         database.Child(BOSS_NODE)
             .Child(bossReward.ToString())
             .Child(LAST_HIT).OrderByChild(TIME)
-            .LimitToLast(1).GetValueAsync().ContinueWith(task =>
+            .LimitToLast(1).GetValueAsync().ContinueWithOnMainThread(task =>
             {
                 if (task.IsFaulted)
                 {
@@ -444,7 +445,7 @@ public class WorldBossController : SingletonSingle<WorldBossController>
 
         stackLoading.Push(true);
         database.Child(BOSS_NODE).Child(((Boss)CurrentBoss).ToString()).Child(END)
-            .GetValueAsync().ContinueWith(task =>
+            .GetValueAsync().ContinueWithOnMainThread(task =>
             {
                 if (task.IsFaulted)
                 {
@@ -478,7 +479,7 @@ public class WorldBossController : SingletonSingle<WorldBossController>
         string currentBoss = bossData.ToString();
 
         stackLoading.Push(true);
-        database.Child(BOSS_NODE).Child(currentBoss).Child(LIST_USERS).Child(userID).GetValueAsync().ContinueWith(task =>
+        database.Child(BOSS_NODE).Child(currentBoss).Child(LIST_USERS).Child(userID).GetValueAsync().ContinueWithOnMainThread(task =>
         {
             if (task.IsFaulted)
             {
@@ -512,7 +513,7 @@ public class WorldBossController : SingletonSingle<WorldBossController>
     {
         stackLoading.Push(true);
 
-        database.Child(BOSS_NODE).Child(BOSS_SETUP_NODE).GetValueAsync().ContinueWith(task =>
+        database.Child(BOSS_NODE).Child(BOSS_SETUP_NODE).GetValueAsync().ContinueWithOnMainThread(task =>
         {
             if (task.IsFaulted)
             {
@@ -657,7 +658,7 @@ public class WorldBossController : SingletonSingle<WorldBossController>
         database.Child(BOSS_NODE)
             .Child(bossData.ToString())
             .Child(LIST_USERS)
-            .GetValueAsync().ContinueWith(task =>
+            .GetValueAsync().ContinueWithOnMainThread(task =>
           {
               if (task.IsFaulted)
               {
