@@ -274,7 +274,7 @@ public class CarShop : MonoBehaviour
 	public void SetUpTimeCounter(CarShopItem item) {
 		DateTime time = new DateTime();
 		if (PlayerPrefs.GetString("lastimewatch") != null && PlayerPrefs.GetString("lastimewatch") != string.Empty) {
-			time = DateTime.Parse(PlayerPrefs.GetString("lastimewatch"));
+			time = DateTime.Parse(PlayerPrefs.GetString("lastimewatch"), System.Globalization.CultureInfo.InvariantCulture);
 		}
 		DateTime currentTime = DateTime.Now;
 		TimeSpan timeSpan = currentTime.Subtract(time);

@@ -110,7 +110,7 @@ public class UnityAdsControl : MonoBehaviour
 						// Whatever the category, any car shop item passed in gets the watch time
 						// stamped and its watch button disabled.
 						if (item) {
-								PlayerPrefs.SetString("lastimewatch", System.DateTime.Now.ToString());
+								PlayerPrefs.SetString("lastimewatch", System.DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture));
 								item.Submit().SetTimeValue(5);
 								if (item.watchVideo)
 										item.watchVideo.interactable = false;

@@ -175,7 +175,7 @@ namespace Plugin{
             }
             if(item)
             {
-                PlayerPrefs.SetString("lastimewatch", System.DateTime.Now.ToString());
+                PlayerPrefs.SetString("lastimewatch", System.DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 item.Submit().SetTimeValue(5, 0);
                 if (item.watchVideo)
                     item.watchVideo.interactable = false;

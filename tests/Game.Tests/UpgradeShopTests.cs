@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
@@ -178,9 +179,18 @@ namespace Game.Tests
 		[Fact]
 		public void TheVideoCountdownShowsWhatIsLeftOfItsFiveMinutes()
 		{
-			PlayerPrefs.SetString("lastimewatch", System.DateTime.Now.AddSeconds(-80).ToString());
+			PlayerPrefs.SetString("lastimewatch", System.DateTime.Now.AddSeconds(-80).ToString(CultureInfo.InvariantCulture));
 			Boot();
-			Type("MainMenu.ShowCarShop 7");
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			try
+			{
+				Type("MainMenu.ShowCarShop 7");
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = culture;
+			}
 			CarShopItem item = Object.FindObjectOfType<CarShop>().carShopItem[7];
 			Assert.False(item.watchVideo.interactable);
 			Assert.StartsWith("3 : ", item.counterText.text.text);
