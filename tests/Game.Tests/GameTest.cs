@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -70,6 +71,21 @@ namespace Game.Tests
 		protected static string Type(string line)
 		{
 			return Program.Execute(line);
+		}
+
+		/// <summary>Types a command while the device's language and region are the named culture's.</summary>
+		protected static void TypeInCulture(string culture, string line)
+		{
+			CultureInfo current = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo(culture);
+			try
+			{
+				Type(line);
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = current;
+			}
 		}
 
 		public void Dispose()

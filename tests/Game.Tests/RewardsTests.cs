@@ -74,16 +74,7 @@ namespace Game.Tests
 			Boot();
 			Type("MainMenu.ButtonDaily");
 			StreakStarted(1, 0);
-			CultureInfo culture = CultureInfo.CurrentCulture;
-			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-			try
-			{
-				Type("frames 31");
-			}
-			finally
-			{
-				CultureInfo.CurrentCulture = culture;
-			}
+			TypeInCulture("de-DE", "frames 31");
 			Assert.Equal(400, (int)Wallet.coin);
 			Assert.True(TimeDailyRuntime.instance.GetDayReward(1));
 		}

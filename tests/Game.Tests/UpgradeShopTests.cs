@@ -181,16 +181,7 @@ namespace Game.Tests
 		{
 			PlayerPrefs.SetString("lastimewatch", System.DateTime.Now.AddSeconds(-80).ToString(CultureInfo.InvariantCulture));
 			Boot();
-			CultureInfo culture = CultureInfo.CurrentCulture;
-			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-			try
-			{
-				Type("MainMenu.ShowCarShop 7");
-			}
-			finally
-			{
-				CultureInfo.CurrentCulture = culture;
-			}
+			TypeInCulture("de-DE", "MainMenu.ShowCarShop 7");
 			CarShopItem item = Object.FindObjectOfType<CarShop>().carShopItem[7];
 			Assert.False(item.watchVideo.interactable);
 			Assert.StartsWith("3 : ", item.counterText.text.text);
