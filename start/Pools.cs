@@ -235,9 +235,16 @@ namespace Start
 					s_Boss.Fill();
 					break;
 				case PoolObject.Boss3:
-					Boss<BossMech1>(id);
+				{
+					BossMech1 mech = Boss<BossMech1>(id);
+					Transform group = mech.transform.parent.parent;
+					mech.positionList = Spots(group, "position", Vector2.zero, new Vector2(-1.2f, 0.8f), new Vector2(1.2f, 0.8f));
+					mech.rocketTargetList = Spots(group, "rocketTarget", new Vector2(-2.1f, -6.5f), new Vector2(0f, -6.5f), new Vector2(2.1f, -6.5f));
+					mech.mode2Position = Spots(group, "mode2Position", new Vector2(0f, -0.4f))[0];
+					mech.bulletSlice = new[] { Slash("bulletSlice0"), Slash("bulletSlice1") };
 					s_Boss.Fill();
 					break;
+				}
 				case PoolObject.Boss4:
 					Boss<BossCruiser>(id);
 					s_Boss.Fill();
@@ -320,6 +327,28 @@ namespace Start
 			T boss = s_Boss.Add<T>(s_BossObject);
 			typeof(EnemyBoss).GetField("bossGroup", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(boss, go);
 			return boss;
+		}
+
+		/// <summary>Spots on the road, under the boss group that stays where the entrance leaves it: where the boss goes or aims.</summary>
+		static Transform[] Spots(Transform group, string name, params Vector2[] at)
+		{
+			Transform[] spots = new Transform[at.Length];
+			for (int i = 0; i < at.Length; i++)
+			{
+				spots[i] = new GameObject(name + i).transform;
+				spots[i].SetParent(group, false);
+				spots[i].localPosition = at[i];
+			}
+			return spots;
+		}
+
+		/// <summary>A slash the boss throws: enemy fire, hidden until thrown.</summary>
+		static GameObject Slash(string name)
+		{
+			TankBullet slash = s_Boss.Child<TankBullet>(s_BossObject.transform, name, false);
+			slash.gameObject.tag = "EnemyBullet";
+			slash.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
+			return slash.gameObject;
 		}
 
 		static void Vehicle(PoolObject id, Type component, EnemyType type, int total)

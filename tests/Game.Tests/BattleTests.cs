@@ -546,6 +546,31 @@ namespace Game.Tests
 			RunUntil(() => anim.Calls.Skip(landed).Any(c => c.StartsWith("SetTrigger Slice")), 90);
 		}
 
+		/// <summary>
+		/// The bosses after the tank fight with what their prefabs hold: the plane's gun, the mech's flights between its
+		/// spots and its rockets, the sky plane's rockets at the road and the cruiser's turrets.
+		/// </summary>
+		[Fact]
+		public void ThePlaneMechSkyPlaneAndCruiserFireTheirGunsAndFlyBetweenTheirSpots()
+		{
+			StartRun();
+			Player.BoosterShield();
+			EnemyBoss plane = SpawnBoss(1);
+			RunUntil(() => Active(PoolObject.PlaneBullet) > 0, 90);
+			plane.ReceiveDamage(100000);
+			BossMech1 mech = (BossMech1)SpawnBoss(2);
+			RunUntil(() => mech.bossMech.transform.position.x != 0f, 240);
+			RunUntil(() => Active(PoolObject.MechRocket) > 0, 120);
+			mech.ReceiveDamage(100000);
+			EnemyBoss skyPlane = SpawnBoss(4);
+			RunUntil(() => Active(PoolObject.SkyPlaneRocket) > 0, 120);
+			skyPlane.ReceiveDamage(100000);
+			Player.BoosterShield();
+			SpawnBoss(3);
+			RunUntil(() => Active(PoolObject.CruiserBullet) > 0, 240);
+			Assert.Equal(3, EnemyGenerator.Instance.totalBossDestroy);
+		}
+
 		[Fact]
 		public void AnEnemyRammedSideOnUnderAShieldDiesOnce()
 		{
