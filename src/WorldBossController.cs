@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using Firebase.Database;
 using Firebase.Extensions;
 using Firebase.Unity.Editor;
@@ -228,6 +229,7 @@ public class WorldBossController : SingletonSingle<WorldBossController>
                 catch (System.Exception ex)
                 {
                     Debug.LogError(ex);
+                    ErrorLoading();
                 }
             }
         });
@@ -556,11 +558,11 @@ public class WorldBossController : SingletonSingle<WorldBossController>
         return boss.GetComponentInChildren<EnemyBoss>();
     }
 
-    public void SubmitDataWithTransaction(int damageValue)
+    public Task<DataSnapshot> SubmitDataWithTransaction(int damageValue)
     {
         string avatarPath = PlayerPrefs.GetString("currentavartarurl");
         Debug.Log("userID=" + userID + " damageValue=" + damageValue);
-        database.Child(BOSS_NODE).Child(((Boss)CurrentBoss).ToString()).RunTransaction(mutableData =>
+        return database.Child(BOSS_NODE).Child(((Boss)CurrentBoss).ToString()).RunTransaction(mutableData =>
          {
 
              var status = mutableData.Value as Dictionary<string, object>;
@@ -623,8 +625,9 @@ public class WorldBossController : SingletonSingle<WorldBossController>
     {
         while (!m_IsTransactionDone)
         {
-            SubmitDataWithTransaction(dataIn);
+            Task<DataSnapshot> transaction = SubmitDataWithTransaction(dataIn);
             Debug.Log("Submit data ...");
+            yield return new WaitUntil(() => transaction.IsCompleted);
             yield return new WaitForSecondsRealtime(1f);
         }
 
@@ -669,6 +672,7 @@ public class WorldBossController : SingletonSingle<WorldBossController>
               {
                   DataSnapshot userSnapshot = task.Result;
 
+                  lstUserDamage.Clear();
                   foreach (var us in userSnapshot.Children)
                   {
                       lstUserDamage.Add(JsonUtility.FromJson<UserDamagedData>(us.GetRawJsonValue()));
