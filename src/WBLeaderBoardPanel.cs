@@ -17,11 +17,15 @@ public class WBLeaderBoardPanel : MonoBehaviour
 
 	/// <summary>
 	/// Rows are pooled: existing items are reused by index and new ones are created only when the
-	/// list grows. Extra rows from a longer earlier list are not hidden.
+	/// list grows. Extra rows from a longer earlier list are hidden.
 	/// </summary>
 	public void InitPanel()
 	{
 		int cnt = listLeaderboardItem.Count;
+		for (int i = WorldBossController.s_Instance.GetLeaderBoardList().Count; i < cnt; ++i)
+		{
+			listLeaderboardItem[i].gameObject.SetActive(false);
+		}
 
 		for (int i = 0; i < WorldBossController.s_Instance.GetLeaderBoardList().Count; ++i)
 		{
@@ -45,6 +49,7 @@ public class WBLeaderBoardPanel : MonoBehaviour
 			else
 			{
 				WBLeaderBoardItem item = listLeaderboardItem[i];
+				item.gameObject.SetActive(true);
 				item.Init(player.name != string.Empty ? player.name : player.id, (player.totalPercentDamagedDealed * 100f).ToString("F"), true, (i+1).ToString(), player.avatar);
 
 				if (player.id == WorldBossController.s_Instance.currentUser.id)
@@ -54,9 +59,12 @@ public class WBLeaderBoardPanel : MonoBehaviour
 			}
 		}
 
-		// The "around" rows never pass a rank, so the bool only switches on a rank label that was
-		// already there from an earlier call.
+		// The "around" rows pass no rank, only the avatar.
 		int cnt2 = listLeaderboardAround.Count;
+		for (int i = WorldBossController.s_Instance.GetLeaderBoardAround().Count; i < cnt2; ++i)
+		{
+			listLeaderboardAround[i].gameObject.SetActive(false);
+		}
 
 		if (WorldBossController.s_Instance.GetLeaderBoardAround().Count > 0)
 		{
@@ -68,7 +76,7 @@ public class WBLeaderBoardPanel : MonoBehaviour
 					WBLeaderBoardItem item = Instantiate(leaderboardItem, bottomGroup.transform);
 					item.gameObject.SetActive(true);
 					string playerName = WorldBossController.s_Instance.GetNamePlayer(player.id);
-					item.Init(player.name != string.Empty ? player.name : player.id, (player.totalPercentDamagedDealed * 100f).ToString("F"), player.avatar != null ? true : false);
+					item.Init(player.name != string.Empty ? player.name : player.id, (player.totalPercentDamagedDealed * 100f).ToString("F"), false, null, player.avatar);
 
 					if (player.id == WorldBossController.s_Instance.currentUser.id)
 					{
@@ -82,7 +90,7 @@ public class WBLeaderBoardPanel : MonoBehaviour
 					WBLeaderBoardItem item = listLeaderboardAround[i];
 					item.gameObject.SetActive(true);
 					string playerName = WorldBossController.s_Instance.GetNamePlayer(player.id);
-					item.Init(player.name != string.Empty ? player.name : player.id, (player.totalPercentDamagedDealed * 100f).ToString("F"), player.avatar != null ? true : false);
+					item.Init(player.name != string.Empty ? player.name : player.id, (player.totalPercentDamagedDealed * 100f).ToString("F"), false, null, player.avatar);
 
 					if (player.id == WorldBossController.s_Instance.currentUser.id)
 					{

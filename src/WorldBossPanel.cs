@@ -143,8 +143,8 @@ public class WorldBossPanel : MonoBehaviour
             counterUI.UpdateText((int) m_Seconds, m_Minutes);
         }
 
-        // The boss countdown takes an hour each time the minutes reach 0, then sets the minutes to
-        // 59.
+        // The boss countdown takes an hour each time the minutes go below 0, then sets the minutes
+        // to 59. It stops at zero.
         if (m_BossCount)
         {
             this.m_BossSecond -= Time.deltaTime;
@@ -153,10 +153,17 @@ public class WorldBossPanel : MonoBehaviour
                 this.m_BossMinute--;
                 m_BossSecond = 60;
             }
-            if (m_BossMinute <= 0)
+            if (m_BossMinute < 0)
             {
                 this.m_BossHour--;
                 this.m_BossMinute = 59;
+            }
+            if (m_BossHour < 0)
+            {
+                this.m_BossHour = 0;
+                this.m_BossMinute = 0;
+                this.m_BossSecond = 0f;
+                m_BossCount = false;
             }
 
             // Both branches write to m_CountUI. CheckBossEnd chooses whether that is the new-boss
@@ -208,8 +215,12 @@ public class WorldBossPanel : MonoBehaviour
     public void ReloadLeaderBoard()
     {
         Debug.LogError("reload leaderboard");
-        // This only forgets the cached items. Because the cached count is then 0, the next
+        // The cached items are destroyed and forgotten. Because the cached count is then 0, the next
         // ReloadLeaderboardAround instantiates new ones.
+        foreach (var item in listLeaderboardItem)
+        {
+            Destroy(item.gameObject);
+        }
         listLeaderboardItem.Clear();
     }
 
@@ -629,12 +640,16 @@ public class WorldBossPanel : MonoBehaviour
     {
         int countLeaderboard = worldBossController.GetLeaderBoardList().Count;
         Debug.Log("countLeaderboard=" + countLeaderboard);
+        foreach (var item in listLeaderboardItem)
+        {
+            item.gameObject.SetActive(false);
+        }
         if (countLeaderboard > 0)
         {
             btnLeaderboard.SetActive(true);
             int i = countLeaderboard;
-            // At most three entries are shown. Cached items are reused, and only the missing ones
-            // are instantiated.
+            // At most three entries are shown. Cached items are hidden, then reused, and only the
+            // missing ones are instantiated.
             i = Mathf.Clamp(i, 0, LEADERBOARD_AMOUNT);
 
             int createdLeaderboardItemCount = listLeaderboardItem.Count;

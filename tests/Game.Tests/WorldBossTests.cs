@@ -180,9 +180,10 @@ namespace Game.Tests
 			FirebaseDatabase.DefaultInstance.RootReference.Child("BOSS/Boss2").SetRawJsonValueAsync("{\"name\":\"Mech\",\"totalHeal\":100000,\"currentHeal\":100000,\"damage\":20}");
 			Restart();
 			OpenPanel();
+			OpenPanel();
 			Assert.True(Panel.btnClaim.activeSelf);
 			int gem = Player.gem, coin = Player.coin;
-			// Second to the Rival's 5000 damage.
+			// Second to the Rival's 5000 damage, however often the panel was opened.
 			Type("WorldBossPanel.ButtonClaim");
 			Assert.Equal(gem + 40, (int)Player.gem);
 			Assert.Equal(coin + 4000, (int)Player.coin);
@@ -201,6 +202,47 @@ namespace Game.Tests
 			Type("WorldBossPanel.ShowLeaderboard");
 			Assert.DoesNotContain(Panel.bossInfo.heal.text, Program.Screen());
 			Assert.Equal(new[] { "Zed 20.00%", "Rival 5.00%" }, Rows(Panel.leaderboardPanel.GetComponent<WBLeaderBoardPanel>().leaderBoardGroup));
+
+			Type("WorldBossController.ReloadData");
+			Boss.Child("LISTUSERS/zed").SetValueAsync(null);
+			OpenPanel();
+			Assert.Equal(new[] { "Rival 5.00%" }, Rows(Panel.leaderBoardGroup));
+		}
+
+		[Fact]
+		public void TheRowsAroundThePlayerShowTheirAvatars()
+		{
+			string avatar = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid() + ".png");
+			System.IO.File.WriteAllBytes(avatar, new Texture2D(4, 4).EncodeToPNG());
+			Boss.Child("LISTUSERS/rival/avatarUrl").SetValueAsync(new Uri(avatar).AbsoluteUri);
+			Boot();
+			OpenPanel();
+			Fight();
+			Type("frames 450");
+			Type("GameOver.BtnDone");
+			OpenPanel();
+			Type("WorldBossPanel.ShowLeaderboard");
+			WBLeaderBoardItem rival = Panel.leaderboardPanel.GetComponent<WBLeaderBoardPanel>().listLeaderboardAround.Single(i => i.playerName.text == "Rival");
+			Assert.NotSame(rival.defaultUserIcon, rival.avatar.texture);
+		}
+
+		[Fact]
+		public void TheBossCountdownPassesThroughMinuteZero()
+		{
+			DateTime close = DateTime.Now.AddHours(-8).AddHours(1).AddSeconds(30);
+			FirebaseDatabase.DefaultInstance.RootReference.Child("BOSS/BOSS_DATA/closeTimeBoss").SetValueAsync(((long)(close - new DateTime(1970, 1, 1)).TotalMilliseconds).ToString());
+			Boot();
+			OpenPanel();
+			Assert.StartsWith("01 : 00 : ", Panel.timeBoss.text.text);
+		}
+
+		[Fact]
+		public void ABossThatCannotBeReadEndsTheLoadingWithAnError()
+		{
+			Boot();
+			Boss.SetValueAsync(null);
+			OpenPanel();
+			Assert.Equal("Load data error, Please try again!", NotifyInfo.Instance.TxtDescription.text);
 		}
 	}
 }
