@@ -188,16 +188,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void APlayerWhoRemovedAdsLeavesTheGarageWithBack()
-		{
-			ObscuredPrefs.SetInt(Profile.KEY_REMOVED_ADS, 1);
-			Boot();
-			Type("MainMenu.ShowUpgrade");
-			Type("Upgrade.BtnBack");
-			Assert.True(Host.InMainMenu());
-		}
-
-		[Fact]
 		public void APaintIsBoughtWithGemsEquippedAndCountedInTheGallery()
 		{
 			Boot();

@@ -215,11 +215,8 @@ namespace Game.Tests
 			string avatar = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid() + ".png");
 			System.IO.File.WriteAllBytes(avatar, new Texture2D(4, 4).EncodeToPNG());
 			Boss.Child("LISTUSERS/rival/avatarUrl").SetValueAsync(new Uri(avatar).AbsoluteUri);
+			Boss.Child("LISTUSERS/player@localhost").SetRawJsonValueAsync("{\"id\":\"player@localhost\",\"name\":\"Me\",\"totalDamageDealed\":1000,\"totalPercentDamagedDealed\":0.01}");
 			Boot();
-			OpenPanel();
-			Fight();
-			Type("frames 450");
-			Type("GameOver.BtnDone");
 			OpenPanel();
 			Type("WorldBossPanel.ShowLeaderboard");
 			WBLeaderBoardItem rival = Panel.leaderboardPanel.GetComponent<WBLeaderBoardPanel>().listLeaderboardAround.Single(i => i.playerName.text == "Rival");
